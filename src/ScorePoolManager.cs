@@ -1,0 +1,60 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+
+/// <summary>
+/// Class is used for pooling
+/// </summary>
+public class ScorePoolManager : MonoBehaviour {
+    public static ScorePoolManager Instance;
+    /// <summary>
+    /// Running out of this many objects logs an error but still creates a new one.
+    /// </summary>
+    const int spawn_count = 15;
+
+    List<LetterScoring> scores;
+    public Action onAllScoresAwarded;
+
+    public LetterScoring score_prefab;
+
+    void Awake() {
+        Instance = this;
+    }
+
+    void Start() {
+        scores = new List<LetterScoring>();
+        for (int i = 0; i < spawn_count; i++) {
+            LetterScoring newScore = GameObject.Instantiate(score_prefab, this.transform.position, Quaternion.identity) as LetterScoring;
+            newScore.transform.SetParent(transform, false);
+            scores.Add(newScore);
+        }
+    }
+
+    public void Requisition(Vector3 location, int score) {
+        if (scores.Count > 0) {
+            // Objects are taken from the front and returned to the back, so they are reused oldest
+            // first.
+            LetterScoring temp = scores[0];
+            scores.RemoveAt(0);
+            temp.SpawnInstance(score, location);
+        } else {
+            Debug.LogError("Not enough scores spawned by the spawn manager!");
+            LetterScoring newScore = GameObject.Instantiate(score_prefab, this.transform.position, Quaternion.identity) as LetterScoring;
+            newScore.transform.SetParent(transform, false);
+            scores.Add(newScore);
+            // The recursion ends because the list now holds one object.
+            Requisition(location, score);
+        }
+    }
+
+    public void Return(LetterScoring prefab) {
+        scores.Add(prefab);
+        prefab.transform.SetParent(transform, false);
+        prefab.transform.localPosition = new Vector3(0, -1000, 0);
+        // The event fires only when the pool is back at exactly spawn_count. After overflow
+        // objects have been added it rises above that and never fires.
+        if (scores.Count == spawn_count && onAllScoresAwarded != null) {
+            onAllScoresAwarded();
+        }
+    }
+}
