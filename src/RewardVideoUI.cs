@@ -259,7 +259,7 @@ public class RewardVideoUI : MonoBehaviour
             });
         }
         yield return new WaitForSeconds(0.45f);
-        AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.RandomClip(AudioManager.Instance.clips.level_complete_smack));
+        AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.RandomClip(AudioManager.Instance.clips.level_complete_smack), 0.5f);
     }
 
     public void DoubleCoins() {

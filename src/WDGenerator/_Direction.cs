@@ -1,0 +1,9 @@
+namespace WDGenerator
+{
+	public enum _Direction
+	{
+		VERTICAL,
+		HORIZONTAL,
+		Direction_Across = HORIZONTAL
+	}
+}

@@ -1,0 +1,8 @@
+namespace BoardObjects
+{
+	public enum eBonusType
+	{
+		First_Try = 0,
+		Combos = 1
+	}
+}

@@ -1,0 +1,8 @@
+public enum eBuddyState
+{
+	North,
+	East,
+	South,
+	West,
+	Waiting
+}

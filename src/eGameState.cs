@@ -1,0 +1,7 @@
+public enum eGameState
+{
+	Loading,
+	Playing,
+	Won,
+	Lost
+}

@@ -1,0 +1,7 @@
+public enum eIGMStates
+{
+	Closed,
+	Closing,
+	Opened,
+	Opening
+}

@@ -1,0 +1,5 @@
+public enum eLevelSelectState
+{
+	Closed,
+	Opening
+}

@@ -1,0 +1,6 @@
+public enum eMultiplierType
+{
+	RevertOnFail,
+	Minus1OrReset,
+	WordCountMinus1
+}
