@@ -128,6 +128,9 @@ public static class Program
 		return false;
 	}
 
+	// How far above the finger a held pair rides (DraggableTileMove's finger offset).
+	static readonly Vector3 lift = new Vector3(0f, 8f, 0f);
+
 	public static string Show()
 	{
 		var o = new StringBuilder();
@@ -151,16 +154,16 @@ public static class Program
 		}
 		if (BoardManager.Instance.staticTileDictionary.Count > 0 && BoardManager.Instance.staticTileDictionary.Values.First() != null)
 		{
-			o.AppendLine("board (state " + BoardManager.Instance.game_state + "):");
+			o.AppendLine("board (state " + BoardManager.Instance.game_state + "; a held pair rides above the finger, so drop it at the cell's drop point):");
 			foreach (var cell in BoardManager.Instance.staticTileDictionary.OrderBy(c => c.Key.y).ThenBy(c => c.Key.x))
 			{
 				StaticTile t = cell.Value;
 				string shown = Shown(t.label) ? t.label.text : "_";
 				if (t.draggableTile != null)
 					shown = t.draggableTile.label.text;
-				o.AppendLine(string.Format("  cell {0},{1} {2}{3}{4} at {5}", cell.Key.x, cell.Key.y, shown,
+				o.AppendLine(string.Format("  cell {0},{1} {2}{3}{4} at {5}{6}", cell.Key.x, cell.Key.y, shown,
 					t.draggable ? " (pair " + t.orientation + ")" : "", t.count > 0 ? " counter " + t.count : "",
-					At(Camera.main, t.transform.position)));
+					At(Camera.main, t.transform.position), t.draggable ? " drop " + At(Camera.main, t.transform.position - lift) : ""));
 			}
 			o.AppendLine("tray:");
 			foreach (DraggableTile d in BoardManager.Instance.draggableTileList.Where(d => d != null && d.IsMain))

@@ -26,6 +26,8 @@ static class Scenes
 	public static T Make<T>(string name, Component parent = null) where T : Component
 	{
 		var go = new GameObject(name);
+		if (typeof(T) == typeof(Canvas) || (parent != null && parent.transform is RectTransform))
+			go.AddComponent<RectTransform>();
 		if (parent != null)
 			go.transform.SetParent(parent.transform, false);
 		return go.GetComponent<T>() ?? go.AddComponent<T>();

@@ -1,20 +1,11 @@
-using System;
-using System.IO;
 using Xunit;
 
 public class StartTests
 {
-	// A new player's save folder, then the game started as the example starts it.
-	public static void NewPlayer()
-	{
-		string save = Path.Combine(Path.GetTempPath(), "wordgame-test-" + Guid.NewGuid().ToString("N"));
-		Program.Start(save);
-	}
-
 	[Fact]
 	public void ANewPlayerReachesTheMapAndOpensLevelOne()
 	{
-		NewPlayer();
+		Player.Start();
 		string map = Program.Show();
 		Assert.Contains("coins: 400", map);
 		Assert.Contains("level 1 unlocked \"" + DB.LEVELS[0].Clue + "\"", map);
