@@ -56,7 +56,7 @@ public static class Program
 				string name = string.Join(" ", w.Skip(1));
 				bool taken = Engine.Tap(name);
 				Engine.Run(1f);
-				return taken ? "tapped " + name : "nothing named " + name + " to tap";
+				return taken ? "tapped " + name : "no object named " + name + "; the tap went to the GUI buttons";
 			case "touch":
 				Vector2 p = Point(w, 1);
 				Engine.SetTouch(TouchPhase.Began, p);
@@ -139,8 +139,13 @@ public static class Program
 		if (InGameMenuButton.IsOpen)
 			panels.Add("PauseMenu");
 		if (TutorialManager.tutorial_active)
-			panels.Add("Tutorial");
+			panels.Add("Tutorial (" + TutorialManager.Instance.state.CurrentState + ")");
 		o.AppendLine("open panels: " + (panels.Count > 0 ? string.Join(", ", panels) : "none"));
+		if (VictoryReveal.Instance.open)
+			o.AppendLine("victory stars: " + VictoryReveal.Instance.stars.Count(s => s.achieved.color.a > 0.5f) + " of 3; checked: "
+				+ string.Join(", ", VictoryReveal.Instance.bonuses.Where(b => b.check_mark.gameObject.activeSelf).Select(b => b.name)));
+		if (AudioManager.GetAudioSource(eAudioTypes.Ambient).isPlaying)
+			o.AppendLine("music: " + AudioManager.GetAudioSource(eAudioTypes.Ambient).clip.name);
 		if (Dialogs.Open != null)
 			o.AppendLine("dialog: " + Dialogs.Open);
 
@@ -162,9 +167,12 @@ public static class Program
 				if (t.draggableTile != null)
 					shown = t.draggableTile.label.text;
 				o.AppendLine(string.Format("  cell {0},{1} {2}{3}{4} at {5}{6}", cell.Key.x, cell.Key.y, shown,
-					t.draggable ? " (pair " + t.orientation + ")" : "", t.count > 0 ? " counter " + t.count : "",
+					t.draggable ? " (pair " + t.orientation + ")" : "", t.count > 0 ? " counter " + t.count + (t.background.color.a >= 1f ? " black" : "") : "",
 					At(Camera.main, t.transform.position), t.draggable ? " drop " + At(Camera.main, t.transform.position - lift) : ""));
 			}
+			Scoring sc = BoardManager.Instance.scoring;
+			o.AppendLine(string.Format("multiplier x{0}, combos {1}{2}, hints used {3}, words solved: {4}", Constants.multipliers[sc.multiplier], sc.combos,
+				BoardManager.Instance.combo.banner.activeSelf ? " (COMBO shown)" : "", HintSystem.hints_used, string.Join(" ", BoardManager.Instance.words.Where(w => w.solved).Select(w => w.word))));
 			o.AppendLine("tray:");
 			foreach (DraggableTile d in BoardManager.Instance.draggableTileList.Where(d => d != null && d.IsMain))
 				o.AppendLine(string.Format("  pair {0}{1} {2} at {3}{4}", d.label.text, d.dragBuddyTile.label.text, d.orientation,

@@ -176,7 +176,9 @@ static class Scenes
 		board.combo = combo;
 		Fill(Make<ScreenBlur>("ScreenBlur", canvas));
 		var finger = Fill(Make<TheFinger>("TheFinger"));
-		Fill(Make<WellDoneScreen>("WellDoneScreen", canvas)).confetti_prefab = Fill(Engine.Prefab("Confetti").AddComponent<Confetti>());
+		var confetti = Fill(Engine.Prefab("Confetti").AddComponent<Confetti>());
+		confetti.img.sprite = Sprite.Create(new Texture2D(1600, 800), new Rect(0f, 0f, 1600f, 800f), new Vector2(0.5f, 0.5f));
+		Fill(Make<WellDoneScreen>("WellDoneScreen", canvas)).confetti_prefab = confetti;
 
 		// The map.
 		var map_manager = Make<LevelSelectManager>("LevelSelectManager");
@@ -193,7 +195,11 @@ static class Scenes
 		drag.cam = map_camera;
 		map_manager.map = map.gameObject;
 		map_manager.level_select_parent = level_select.transform;
-		map_manager.settings_button = MakeButton("Settings", canvas, () => SettingsReveal.Instance.SpawnInstance()).gameObject;
+		map_manager.settings_button = MakeButton("Settings", canvas, () =>
+		{
+			SettingsReveal.Instance.SpawnInstance();
+			map_manager.ShowSettingsButton(false);
+		}).gameObject;
 		Fill(Make<CoinEventResponder>("Coins", canvas));
 
 		// The panels.
@@ -226,6 +232,17 @@ static class Scenes
 		Fill(victory);
 
 		var settings = Fill(Panel<SettingsReveal>("SettingsReveal", canvas, clips));
+		// Each button sits in the part the panel shows and hides; buttons[1] holds cloud restore, buttons[2] cloud save.
+		settings.buttons = new[] { settings.restore_parent.transform, Make<Transform>("CloudRestore", settings), Make<Transform>("CloudSave", settings) };
+		var parts = new (Component, GameObject)[] { (settings.music_button.transform, settings.music_parent), (settings.music_button_off.transform, settings.music_parent),
+			(settings.sound_button.transform, settings.sound_parent), (settings.sound_button_off.transform, settings.sound_parent),
+			(settings.facebook_login_button, settings.facebook_login_parent), (settings.facebook_logout_button, settings.facebook_logout_parent),
+			(settings.gamecenter_login_button, settings.gamecenter_login_parent), (settings.googleplay_login_button, settings.googleplay_login_parent),
+			(settings.achivements_button, settings.gamecenter_achievement_parent), (settings.restore_button, settings.restore_parent),
+			(settings.cloud_restore, settings.buttons[1].gameObject), (settings.cloud_save, settings.buttons[2].gameObject) };
+		foreach (var (button, part) in parts)
+			button.transform.SetParent(part.transform, false);
+		MakeButton("Video", settings, settings.WatchVideo);
 		settings.music_button.AddComponent<Button>().onClick.AddListener(() => settings.Toggle(0));
 		settings.sound_button.AddComponent<Button>().onClick.AddListener(() => settings.Toggle(1));
 		settings.music_button_off.AddComponent<Button>().onClick.AddListener(() => settings.Toggle(0));
@@ -236,9 +253,28 @@ static class Scenes
 			LevelSelectManager.Instance.ShowSettingsButton(true);
 		});
 
+		// The coin packs, paired with the store's products in order (PopulateAndroidIAPValues); the buy button is on its background.
+		// They are made before the shop, so that their Start (Hide) runs at load, before the shop's Start closes the panel.
+		string[] packs = { "iap_pocketchange", "iap_booster", "iap_megavalue" };
+		var rewards = new IAPRewardReveal[packs.Length];
+		for (int i = 0; i < packs.Length; i++)
+		{
+			var pack = rewards[i] = Make<IAPRewardReveal>("Pack" + (i + 1), canvas);
+			pack.id = packs[i];
+			pack.button_bg = Make<Image>("Buy" + (i + 1), pack);
+			pack.button = pack.button_bg.gameObject.AddComponent<Button>();
+			Fill(pack).reward_text.text = new[] { "200", "500", "1000" }[i];
+		}
 		var shop = Panel<IAPReveal>("IAPReveal", canvas, clips);
 		shop.coin_sprite_prefab = Engine.Prefab("ShopCoin").AddComponent<Image>().gameObject;
+		shop.rewards = rewards;
+		foreach (IAPRewardReveal pack in rewards)
+			pack.transform.SetParent(shop.transform, false);
 		Fill(shop);
+		shop.close_button.gameObject.AddComponent<Button>().onClick.AddListener(() => shop.ReturnInstance());
+
+		// The Facebook SDK's example pay screen: an IMGUI screen whose "Call Pay" button takes a tap.
+		new GameObject("FacebookPay").AddComponent(typeof(Facebook.Unity.Example.MenuBase).Assembly.GetType("Facebook.Unity.Example.Pay"));
 
 		// The pause menu: the main button and its four sub-buttons.
 		var menu = Make<InGameMenuButton>("PauseMenu", bottom.panel.transform);
@@ -285,17 +321,56 @@ static class Scenes
 		tutorial.version = eTutorialVersion.Fourth;
 		tutorial.data_modules = new TutorialData[(int)eTutorialVersion.Total];
 		for (int i = 0; i < tutorial.data_modules.Length; i++)
-			tutorial.data_modules[i] = new TutorialData { data = new BubbleData[0] };
+			tutorial.data_modules[i] = i == (int)tutorial.version ? LoadTutorial() : new TutorialData { data = new BubbleData[0] };
 		tutorial.bubbles = bubbles;
 		((TutorialBubbleFinger)bubbles[4]).the_finger = finger;
+		bubbles[1].is3DBubble = true;
 		for (int i = 0; i < bubbles.Length; i++)
 		{
-			bubbles[i].bubble_id = i;
-			bubbles[i].GetType().GetField("parent")?.SetValue(bubbles[i], tutorial.transform);
-			Fill(bubbles[i]);
+			TutorialBubbleBase b = bubbles[i];
+			b.bubble_id = i;
+			b.GetType().GetField("parent")?.SetValue(b, tutorial.transform);
+			Fill(b);
+			// The text and the check button sit on the bubble's image, so they hide when it closes.
+			foreach (string part in new[] { "hint_text", "check_button" })
+				(b.GetType().GetField(part)?.GetValue(b) as Component)?.transform.SetParent(((Component)b.GetType().GetField("bubble").GetValue(b)).transform, false);
+			(b.GetType().GetField("check_button")?.GetValue(b) as Button)?.onClick.AddListener(() =>
+			{
+				b.OnCheckMarkClickedAudio();
+				tutorial.OnPointerClicked();
+			});
 		}
 		tutorial.gameObject.AddComponent<Button>().onClick.AddListener(() => tutorial.OnPointerClicked());
 		Fill(tutorial);
+	}
+
+	// The version's TutorialData asset: an entry a row of data/Tutorial.tsv, whose columns are named after BubbleData's
+	// fields (a Rect's or a vector's numbers split by ",", a path's points by ";").
+	static TutorialData LoadTutorial()
+	{
+		string[] lines = File.ReadAllLines(Path.Combine(data_folder, "Tutorial.tsv"));
+		string[] fields = lines[0].Split('\t');
+		var entries = new List<BubbleData>();
+		Func<string, float[]> n = s => Array.ConvertAll(s.Split(','), x => float.Parse(x, CultureInfo.InvariantCulture));
+		foreach (string line in lines[1..])
+		{
+			string[] cell = line.Split('\t');
+			var d = new BubbleData { masks = new Rect[0], path = new Vector3[0] };
+			for (int i = 0; i < cell.Length; i++)
+			{
+				FieldInfo f = typeof(BubbleData).GetField(fields[i]);
+				Type t = f.FieldType;
+				string v = cell[i];
+				if (v == string.Empty)
+					continue;
+				float[] x = t == typeof(Rect) || t == typeof(Vector2) ? n(v) : null;
+				f.SetValue(d, t == typeof(string) ? v : t == typeof(bool) ? v == "1" : t.IsEnum ? Enum.Parse(t, v) : t == typeof(int) ? int.Parse(v)
+					: t == typeof(Rect) ? new Rect(x[0], x[1], x[2], x[3]) : t == typeof(Vector2) ? new Vector2(x[0], x[1])
+					: Array.ConvertAll(v.Split(';'), p => new Vector3(n(p)[0], n(p)[1], n(p)[2])));
+			}
+			entries.Add(d);
+		}
+		return new TutorialData { data = entries.ToArray() };
 	}
 
 	static StaticTile StaticTilePrefab()

@@ -222,6 +222,8 @@ public class BoardManager : BoardData
 		staticTileDictionary = new Dictionary<Vector2, StaticTile>();
 		draggableTileList = new List<DraggableTile>();
 		m_placementSpacing = 0;
+		opening_draggable_tiles = 0;
+		reversed_tile_count = 0;
 
 		yield return _LoadLevel();
 
@@ -515,6 +517,7 @@ public class BoardManager : BoardData
 		{
 			BoardData.level++;
 		}
+		Globals.current_level = BoardData.level;
 
 		Globals.UnlockLevel(BoardData.level);
 	}
@@ -1009,23 +1012,19 @@ public class BoardManager : BoardData
 		}
 		else
 		{
-			// This loop never gets past its first word: it yields once and ends the coroutine, so
-			// when any word was set aside, none of the checks below run for this drop.
+			// Words set aside with a wrong pair tilt; the words this drop completed still score below.
 			foreach(Word word in words_removed_from_list)
 			{
 				if(IsWordComplete(word) && HasFalsePositives(word))
 				{
 					AddTilesToList(word, ref complete_but_wrong);
 				}
-				
-				if(complete_but_wrong.Count > 0) 
-				{
-					DisplayCorrectWord(complete_but_wrong, false);
-					WDEvents.ExecuteAction(WDEvents.onTilePlacedIncorrectly, dtile.movement);
-				}
+			}
 
-				yield return null;
-				yield break;
+			if(complete_but_wrong.Count > 0) 
+			{
+				DisplayCorrectWord(complete_but_wrong, false);
+				WDEvents.ExecuteAction(WDEvents.onTilePlacedIncorrectly, dtile.movement);
 			}
 				
 			// Words that still have a tile with a countdown above zero cannot score yet, so they

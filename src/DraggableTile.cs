@@ -121,8 +121,9 @@ public class DraggableTile : Letter
 		yield return 1; // Wait for controller to recognize movement done.
 
 		movement.opening_transition = false;
-		// Let the static board know your movement has ended.
-		BoardManager.Instance.opening_draggable_tiles--;
+		// Let the static board know your movement has ended: once per pair, as it was counted.
+		if (IsMain)
+			BoardManager.Instance.opening_draggable_tiles--;
 	}
 
 

@@ -67,9 +67,8 @@ public class GameOverBonus : MonoBehaviour
                 // Starts true so a level with no saved best score earns the bonus. A saved score
                 // of exactly 0 also earns it, and any other saved score does not.
                 bool has_been_completed = true;
-                // Uses the 1-based level number padded to three digits, e.g. level index 4 gives
-                // "Best_Level_Score_005".
-                string tag = string.Format("Best_Level_Score_{0}", (BoardData.level + 1).ToString("000"));
+                // The key Globals saves the best score under, e.g. level index 4 gives "BestScore_004".
+                string tag = "BestScore_" + BoardData.level.ToString("000");
                 if (ES2.Exists(Globals.dataFile + tag))
                 {
                     //check to see if level has been completed
@@ -91,6 +90,7 @@ public class GameOverBonus : MonoBehaviour
                 break;
         }
 
+        obtained = bonus_value > 0;
         UpdateCheckMark();
     }
 
@@ -224,7 +224,7 @@ public class GameOverBonus : MonoBehaviour
             score_text.text = string.Format("+{0}", current_value.AsCurrency());
         }
 
-        while (current_value <= bonus_value)
+        while (current_value < bonus_value)
         {
             yield return new WaitForEndOfFrame();
 

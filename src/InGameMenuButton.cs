@@ -132,8 +132,10 @@ public class InGameMenuButton : MonoBehaviour
         if (!menu_state.CompareState(eIGMStates.Opened))
             return;
 
-        // When UpdateCurrency returns false, the store is shown and the menu stays open.
-        if (!Globals.UpdateCurrency(-Globals.skip_level_cost))
+        // Coins are taken only when the skip unlocks a level (not on the last level, nor on one
+        // already passed). When UpdateCurrency returns false, the store is shown and the menu stays open.
+        bool unlocks = BoardData.level + 1 < DB.LEVELS.Length && BoardData.level + 1 > Globals.levels_unlocked;
+        if (unlocks && !Globals.UpdateCurrency(-Globals.skip_level_cost))
         {
             IAPReveal.Instance.SpawnInstance();
         }

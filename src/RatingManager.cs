@@ -36,6 +36,9 @@ public class RatingManager : MonoBehaviour {
     public void ShowRatingPopup()
     {
         if (hasRated) return;
+
+        IOSDialog feedbackDialog = IOSDialog.Create("Enjoying the game?", "Are you having fun with the puzzles so far?", "Yes!", "Not really");
+        feedbackDialog.OnComplete += onFeedbackDialogClose;
     }
 
     void onFeedbackDialogClose(IOSDialogResult result)

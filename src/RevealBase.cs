@@ -161,7 +161,7 @@ public abstract class RevealBase : MonoBehaviour
 
 
             if (!is_level_start) {
-                stars[i].PlaySound(i);
+                stars[i].PlaySound(i, true);
             }
             
         }

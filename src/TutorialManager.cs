@@ -392,8 +392,10 @@ public class TutorialManager : MonoBehaviour
 	public void onEnd()
 	{
 		foreach (TutorialBubbleBase bubble in bubbles) if (bubble.IsOpen) bubble.Close();
-		// End immediately falls through to Inactive, which also deactivates the object.
+		// End falls through to Inactive; its action is not run (the exit closes the bubbles), so
+		// input is unblocked here.
 		state.SetState(eTutorialState.Inactive);
+		block_input = false;
 
 		WDEvents.onTileSelected -= RememberSelectedTile;
 		WDEvents.onTileRevert -= ForgetSelectedTile;

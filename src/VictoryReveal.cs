@@ -33,8 +33,6 @@ public class VictoryReveal : RevealBase, IPointerClickHandler
 	bool settled;
 	bool unlocked_new;
 	int won_level;
-	int score;
-	int best_score;
 	int stars_earned;
 	int wallet_at_open;
 	Coroutine stars_co;
@@ -86,8 +84,8 @@ public class VictoryReveal : RevealBase, IPointerClickHandler
 	void RecordResults()
 	{
 		Scoring scoring = Scoring.Instance;
+		int score = scoring.score;
 		won_level = BoardData.level;
-		score = scoring.score;
 		doubled = settled = coins_phase = coins_revealed = false;
 
 		stars_earned = 0;
@@ -96,8 +94,10 @@ public class VictoryReveal : RevealBase, IPointerClickHandler
 			if (score >= scoring.stars[i])
 				stars_earned++;
 		}
+		// Globals keeps the best star count; a lower one is not saved.
+		Globals.SetStarCountForLevel(won_level, stars_earned);
 
-		// The bonus rows pay coins; they read the saved best score, so they go before it is saved.
+		// The rows read the best score saved before this win, so they go before it is saved.
 		foreach (GameOverBonus bonus in bonuses)
 		{
 			bonus.ValidateBonus();
@@ -105,28 +105,18 @@ public class VictoryReveal : RevealBase, IPointerClickHandler
 		}
 		wallet_at_open = Globals.currency;
 
-		best_score = Globals.GetMyBestScore(won_level);
-		if (score > best_score)
-		{
-			best_score = score;
-			Globals.SetMyBestScore(won_level, best_score);
-		}
-		// GameOverBonus checks First_Try under its own key.
-		ES2.Save<int>(best_score, Globals.dataFile + string.Format("Best_Level_Score_{0}", (won_level + 1).ToString("000")));
-
-		if (stars_earned > Globals.GetStarCountForLevel(won_level))
-			Globals.SetStarCountForLevel(won_level, stars_earned);
+		int best_score = Mathf.Max(score, Globals.GetMyBestScore(won_level));
+		Globals.SetMyBestScore(won_level, best_score);
 
 		int unlocked_before = Globals.levels_unlocked;
 		BoardManager.Instance.UnlockNextLevel();
 		unlocked_new = Globals.levels_unlocked != unlocked_before;
 
 		WDAchieve.TestForAwards(null);
-		WDAchieve.TestForAwards(new WDAchieveData(DBTypes.ACHIEVEMENTS.eID.BigScoreHunter, Constants.multipliers[scoring.multiplier]));
-		WDAchieve.TestForAwards(new WDAchieveData(DBTypes.ACHIEVEMENTS.eID.ScoreFiftyk, score));
-		WDAchieve.TestForAwards(new WDAchieveData(DBTypes.ACHIEVEMENTS.eID.Score100k, score));
 
-		Debug.Log(string.Format("Level {0} won: score {1}, stars {2}, coins {3}", won_level, score, stars_earned, scoring.coins_earned));
+		level_text.text = string.Format("Level {0}", (won_level + 1).ToString("000"));
+		score_text.text = string.Format("Score {0}\nBest {1}", score.AsCurrency(), best_score.AsCurrency());
+		Debug.Log(string.Format("Level {0} won: score {1}, stars {2}, coins {3}", won_level + 1, score, stars_earned, scoring.coins_earned));
 	}
 
 	void SpawnInstance()
@@ -138,9 +128,6 @@ public class VictoryReveal : RevealBase, IPointerClickHandler
 		open = true;
 		revealing = true;
 		skipping_animations = false;
-
-		level_text.text = string.Format("Level {0}", (won_level + 1).ToString("000"));
-		score_text.text = string.Format("Score {0}\nBest {1}", score.AsCurrency(), best_score.AsCurrency());
 
 		transform.localPosition = Vector3.zero;
 		BlurScreen(true);
@@ -255,14 +242,22 @@ public class VictoryReveal : RevealBase, IPointerClickHandler
 
 		if (doubled)
 		{
-			// The coin shower pays the double when it ends; it is stopped and paid here instead.
+			// The coin shower pays the double when it ends; it is stopped and paid here instead,
+			// and the wallet is shown again once the coins still flying have landed.
 			reward_video.StopAllCoroutines();
 			AudioManager.StopAudio(eAudioTypes.FXLooping);
+			BoardManager.Instance.StartCoroutine(ShowWalletAfter(reward_video.coins_adding_speed + 0.1f));
 		}
 		PayCoins();
 		settled = true;
 
 		LeaveBoard();
+	}
+
+	IEnumerator ShowWalletAfter(float delay)
+	{
+		yield return new WaitForSeconds(delay);
+		WDEvents.ExecuteAction(WDEvents.onCoinsUpdated, Globals.currency);
 	}
 
 	/// <summary>
@@ -276,10 +271,7 @@ public class VictoryReveal : RevealBase, IPointerClickHandler
 			WDEvents.ExecuteAction(WDEvents.onLevelUnlockedTest, Globals.levels_unlocked);
 
 		if (BoardData.level != won_level)
-		{
-			Globals.current_level = BoardData.level;
 			StartReveal.Instance.SpawnInstance();
-		}
 	}
 
 	public override void ResetObjectSizes()

@@ -339,7 +339,7 @@ namespace WDGenerator
 				}
 			}
 		
-			m_Puzzle[row + lastY, col + lastX].m_bKeepClear = true;
+			m_Puzzle[row, col].m_bKeepClear = true;
 			// The recorded start is worked back from the cursor, which sits one past the last
 			// letter after the loop.
 			Word DefaultWord = new Word( Word, col - ((Direction == _Direction.HORIZONTAL) ? Word.Length : 0 ), row - ((Direction == _Direction.VERTICAL) ? Word.Length : 0 ), (Word.Placement)((Direction == _Direction.HORIZONTAL) ? 1 : 0));
@@ -576,7 +576,7 @@ namespace WDGenerator
 				{
 					continue;
 				}
-				if ((((generatedScore >= m_BestScore) && (NewLeft <= BestLeft))) || 
+				if ((((generatedScore > 0) && (generatedScore >= m_BestScore) && (NewLeft <= BestLeft))) || 
 					((generatedScore > 0) && (generatedScore == m_BestScore) && (NewLeft < BestLeft))) 
 				{
 					m_BestLeftOver 	= Mathf.Max( 0, m_WordList.Count - m_UsedWords); 

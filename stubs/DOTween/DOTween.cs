@@ -256,17 +256,10 @@ namespace DG.Tweening
 
 		internal override void DoKill(bool complete)
 		{
-			if (killed)
-				return;
-			if (complete)
-			{
-				Finish();
-				return;
-			}
-			killed = true;
-			foreach (var child in children.ToArray())
-				child.Value.DoKill(false);
-			DOTween.Fire(on_kill);
+			if (!killed && !complete)
+				foreach (var child in children.ToArray())
+					child.Value.DoKill(false);
+			base.DoKill(complete);
 		}
 	}
 

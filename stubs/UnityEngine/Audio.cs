@@ -27,7 +27,9 @@ namespace UnityEngine
 		public bool loop { get => m_Loop; set => m_Loop = value; }
 		public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
 
-		public bool isPlaying => m_Playing && m_Clip != null && (m_Loop || Engine.s_Time - m_Start < m_Clip.length);
+		double m_OneShotEnd;
+
+		public bool isPlaying => (m_Playing && m_Clip != null && (m_Loop || Engine.s_Time - m_Start < m_Clip.length)) || Engine.s_Time < m_OneShotEnd;
 
 		public float time
 		{
@@ -55,10 +57,12 @@ namespace UnityEngine
 		{
 			m_Playing = false;
 			m_Time = 0;
+			m_OneShotEnd = 0;
 		}
 
 		public void PlayOneShot(AudioClip clip)
 		{
+			m_OneShotEnd = System.Math.Max(m_OneShotEnd, Engine.s_Time + clip.length);
 		}
 
 		void OnEnable()
