@@ -390,6 +390,7 @@ public class BoardManager : BoardData
 		{
 			if(dragged_tile.movement.state.CompareState(DraggableTile.State.correct))
 			{
+				dragged_tile = null;
 				drag_state.SetState(eTileDragState.Waiting);
 			}
 

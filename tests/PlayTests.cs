@@ -5,61 +5,7 @@ using Xunit;
 // Playing a level through the example's scene: the board, the pairs, the word checks, the hint and the pause menu.
 public class PlayTests
 {
-	public PlayTests()
-	{
-		WDEvents.ClearAllEvents();
-		TutorialManager.DestroyInstance();
-	}
-
 	static BoardManager Board { get { return BoardManager.Instance; } }
-
-	static StaticTile Cell(int col, int row)
-	{
-		return Board.staticTileDictionary[new Vector2(col, row)];
-	}
-
-	static string Point(Vector3 world)
-	{
-		Vector3 s = Camera.main.WorldToScreenPoint(world);
-		return string.Format("{0:0} {1:0}", s.x, s.y);
-	}
-
-	static Vector2 Screen(Vector3 world)
-	{
-		return Camera.main.WorldToScreenPoint(world);
-	}
-
-	// Where a held pair must be let go to land on that cell (it rides 8 units above the finger).
-	static Vector2 DropPoint(StaticTile cell)
-	{
-		return Screen(cell.transform.position - new Vector3(0f, 8f, 0f));
-	}
-
-	// Where to drag the pair of these letters from and to so that its letters land on their cells: a reversed pair
-	// (tray order random) is let go with its first letter over the partner cell.
-	static Vector2[] Move(string letters, int col, int row)
-	{
-		DraggableTile d = Board.draggableTileList.FirstOrDefault(t => t != null && t.IsMain && t.LetterPair == letters);
-		StaticTile cell = Cell(col, row);
-		if (d == null)
-		{
-			d = Board.draggableTileList.First(t => t != null && t.IsMain && t.dragBuddyTile.LetterPair == letters);
-			cell = cell.partnerTile;
-		}
-		return new[] { Screen(d.transform.position), DropPoint(cell) };
-	}
-
-	static void Put(string letters, int col, int row)
-	{
-		Vector2[] m = Move(letters, col, row);
-		Program.Drag(m[0], m[1]);
-		Engine.Run(3f);
-	}
-
-	static DraggableTile Pair(string letters)
-	{
-		return Board.draggableTileList.First(d => d != null && d.IsMain && (d.LetterPair == letters || d.dragBuddyTile.LetterPair == letters));
-	}
 
 	static bool Solved(string word)
 	{
@@ -73,13 +19,6 @@ public class PlayTests
 
 	static int Multiplier { get { return Constants.multipliers[Board.scoring.multiplier]; } }
 
-	static void OpenPanel(int level_number)
-	{
-		LevelSelectButton b = LevelButtonSpawner.pool.First(x => x.level_number == level_number - 1);
-		Vector3 s = LevelDragRegion.Instance.cam.WorldToScreenPoint(b.transform.position);
-		Program.Command(string.Format("touch {0:0} {1:0}", s.x, s.y));
-	}
-
 	static void Menu(string button)
 	{
 		Program.Command("tap PauseMenu");
@@ -91,12 +30,12 @@ public class PlayTests
 	public void TheBoardBuildsDiagonallyAndALevelLeftGivesACleanBoard()
 	{
 		Player.Start(8);
-		OpenPanel(9);
+		Player.OpenPanel(9);
 		Engine.Tap("Play");
 		Engine.Step();
 		Engine.Step();
 		// Fixed cells show once their diagonal has faded in: W (0,0), then D (3,0), then the counter K (3,3).
-		StaticTile w = Cell(0, 0), d = Cell(3, 0), k = Cell(3, 3);
+		StaticTile w = Player.Cell(0, 0), d = Player.Cell(3, 0), k = Player.Cell(3, 3);
 		int tw = -1, td = -1, tk = -1;
 		for (int i = 0; i < 60; i++)
 		{
@@ -120,15 +59,15 @@ public class PlayTests
 		Assert.Contains("multiplier x1", show);
 		Assert.True(BottomSection.Instance.panel.activeSelf);
 
-		Put("IN", 1, 0);
+		Player.Drop("IN", 1, 0);
 		Menu("MenuExit");
-		OpenPanel(9);
+		Player.OpenPanel(9);
 		Program.Command("tap Play");
 		// The counter turns black only once the pairs are in, on a second level as on the first.
 		Assert.Contains(Board.draggableTileList, p => p.IsMain && p.movement.opening_transition);
-		Assert.True(Cell(3, 3).background.color.a < 1f);
+		Assert.True(Player.Cell(3, 3).background.color.a < 1f);
 		Program.Command("wait 3");
-		Assert.True(Cell(3, 3).background.color.a >= 1f);
+		Assert.True(Player.Cell(3, 3).background.color.a >= 1f);
 		Assert.True(Board.draggableTileList.Where(p => p.IsMain).All(Home));
 		Assert.True(Board.staticTileDictionary.Values.All(c => c.draggableTile == null));
 		Assert.DoesNotContain(Board.words, x => x.solved);
@@ -140,37 +79,37 @@ public class PlayTests
 	{
 		Player.Start(1);
 		Player.OpenLevel(2);
-		DraggableTile en = Pair("EN");
-		StaticTile north = Cell(2, 1);
-		Engine.SetTouch(TouchPhase.Began, Screen(en.transform.position));
+		DraggableTile en = Player.Pair("EN");
+		StaticTile north = Player.Cell(2, 1);
+		Engine.SetTouch(TouchPhase.Began, Player.Screen(en.transform.position));
 		Engine.Step();
 		Engine.Step();
 		for (int i = 1; i <= 16; i++)
 		{
-			Engine.SetTouch(TouchPhase.Moved, DropPoint(north));
+			Engine.SetTouch(TouchPhase.Moved, Player.DropPoint(north));
 			Engine.Step();
 		}
 		Engine.Run(0.3f);
 		Assert.Same(north, BoardManager.tile_under_dragged);
 		Assert.Equal(Board.dragged_over_highlight_alpha, north.background.color.a);
 		Assert.Equal(Orientation.South, en.orientation);
-		Engine.SetTouch(TouchPhase.Ended, DropPoint(north));
+		Engine.SetTouch(TouchPhase.Ended, Player.DropPoint(north));
 		Engine.Run(1f);
 		Assert.Same(en, north.draggableTile);
-		Assert.Same(en.dragBuddyTile, Cell(2, 2).draggableTile);
+		Assert.Same(en.dragBuddyTile, Player.Cell(2, 2).draggableTile);
 
 		// Picked up from the board and dropped on its own cells.
 		Player.Drop("EN", 3, 2);
 		Assert.Null(north.draggableTile);
-		Assert.Same(en, Cell(3, 2).draggableTile);
+		Assert.Same(en, Player.Cell(3, 2).draggableTile);
 		Assert.Equal(Orientation.West, en.orientation);
 
-		Program.Command("drag " + Point(en.transform.position) + " 100 1800");
+		Program.Command("drag " + Player.Point(en.transform.position) + " 100 1800");
 		Assert.True(Home(en));
-		Assert.Null(Cell(3, 2).draggableTile);
+		Assert.Null(Player.Cell(3, 2).draggableTile);
 
 		Player.Drop("EN", 3, 2);
-		Program.Command("touch " + Point(en.transform.position));
+		Program.Command("touch " + Player.Point(en.transform.position));
 		Assert.True(Home(en));
 	}
 
@@ -180,14 +119,14 @@ public class PlayTests
 		Player.Start(10);
 		Player.OpenLevel(11);
 		DraggableTile herring = Board.draggableTileList.First(d => d.IsMain &&
-			Cell(d.target_col, d.target_row).partnerTile != Cell(d.dragBuddyTile.target_col, d.dragBuddyTile.target_row));
-		Program.Command("drag " + Point(herring.transform.position) + " " + Point(Cell(1, 1).transform.position - new Vector3(0f, 8f, 0f)));
-		Assert.Same(herring, Cell(1, 1).draggableTile);
-		Program.Command("drag " + Point(herring.transform.position) + " 100 1800");
+			Player.Cell(d.target_col, d.target_row).partnerTile != Player.Cell(d.dragBuddyTile.target_col, d.dragBuddyTile.target_row));
+		Program.Command("drag " + Player.Point(herring.transform.position) + " " + Player.Point(Player.Cell(1, 1).transform.position - new Vector3(0f, 8f, 0f)));
+		Assert.Same(herring, Player.Cell(1, 1).draggableTile);
+		Program.Command("drag " + Player.Point(herring.transform.position) + " 100 1800");
 		Assert.True(Home(herring));
 		Assert.True(Board.drag_state.CompareState(BoardManager.eTileDragState.Waiting));
-		Put("SH", 0, 0);
-		Assert.NotNull(Cell(0, 0).draggableTile);
+		Player.Drop("SH", 0, 0);
+		Assert.NotNull(Player.Cell(0, 0).draggableTile);
 	}
 
 	[Fact]
@@ -195,16 +134,16 @@ public class PlayTests
 	{
 		Player.Start(1);
 		Player.OpenLevel(2);
-		Program.Drag(Screen(Pair("SU").transform.position), DropPoint(Cell(0, 0)));
+		Program.Drag(Player.Screen(Player.Pair("SU").transform.position), Player.DropPoint(Player.Cell(0, 0)));
 		Engine.Run(0.3f);
-		Assert.NotEqual(0f, Cell(0, 0).transform.eulerAngles.z);
+		Assert.NotEqual(0f, Player.Cell(0, 0).transform.eulerAngles.z);
 		Assert.Contains(ScorePoolManager.Instance.GetComponentsInChildren<LetterScoring>(), p => p.label.text == "10" && p.transform.localPosition.y > -1000f);
 		Program.Command("wait 2");
 		Assert.True(Solved("SUN"));
-		Assert.True(Pair("SU").state.CompareState(DraggableTile.State.correct));
+		Assert.True(Player.Pair("SU").state.CompareState(DraggableTile.State.correct));
 		Assert.Equal(30, Board.scoring.score);
 		Assert.Equal(2, Multiplier);
-		Put("AP", 2, 1);
+		Player.Drop("AP", 2, 1);
 		Assert.Equal(30 + 3 * 10 * 2, Board.scoring.score);
 	}
 
@@ -219,7 +158,7 @@ public class PlayTests
 		Engine.Tap("Hint");
 		Program.Command("wait 1");
 		DraggableTile hinted = Board.draggableTileList.Single(d => d.IsMain && d.movement.moved_by_hint);
-		Assert.Same(hinted, Cell(hinted.target_col, hinted.target_row).draggableTile);
+		Assert.Same(hinted, Player.Cell(hinted.target_col, hinted.target_row).draggableTile);
 		Assert.Equal(1, HintSystem.hints_used);
 		Assert.Equal(before + 1, Globals.HintCount);
 		Assert.Equal(before + 1, ES2.Load<int>(Globals.dataFile + "hints_used"));
@@ -233,7 +172,7 @@ public class PlayTests
 	{
 		Player.Start(1);
 		Player.OpenLevel(2);
-		Put("SU", 0, 0);
+		Player.Drop("SU", 0, 0);
 		Program.Command("tap PauseMenu");
 		Assert.Contains("open panels: PauseMenu", Program.Show());
 		Program.Command("tap MenuContinue");
@@ -248,7 +187,7 @@ public class PlayTests
 		Menu("MenuExit");
 		Assert.True(LevelSelectManager.Instance.map.activeSelf);
 		Assert.False(Board.IsPlaying);
-		OpenPanel(2);
+		Player.OpenPanel(2);
 		Assert.Contains("open panels: StartReveal", Program.Show());
 		Program.Command("tap Play");
 		Program.Command("wait 3");
@@ -266,9 +205,9 @@ public class PlayTests
 		Player.Start(10);
 		Player.OpenLevel(11);
 		// AT lies on SOAP's AP cells, letters right but the wrong pair: SOAP tilts, SHOE still scores.
-		Put("AT", 2, 0);
-		Put("OE", 0, 2);
-		Put("SH", 0, 0);
+		Player.Drop("AT", 2, 0);
+		Player.Drop("OE", 0, 2);
+		Player.Drop("SH", 0, 0);
 		Assert.True(Solved("SHOE"));
 		Assert.False(Solved("SOAP"));
 		Assert.Equal(40, Board.scoring.score);
@@ -276,9 +215,9 @@ public class PlayTests
 		Menu("MenuExit");
 		// ET completes WET and TOPS at once, and the counter's DUSK with them.
 		Player.OpenLevel(9);
-		Put("OP", 1, 2);
-		Put("US", 3, 1);
-		Vector2[] et = Move("ET", 0, 1);
+		Player.Drop("OP", 1, 2);
+		Player.Drop("US", 3, 1);
+		Vector2[] et = Player.Move("ET", 0, 1);
 		Program.Drag(et[0], et[1]);
 		Engine.Run(0.5f);
 		Assert.True(Board.combo.banner.activeSelf);
@@ -292,14 +231,14 @@ public class PlayTests
 	{
 		Player.Start(11);
 		Player.OpenLevel(12);
-		Put("RE", 1, 0);
-		Put("AD", 3, 0);
+		Player.Drop("RE", 1, 0);
+		Player.Drop("AD", 3, 0);
 		Assert.False(Solved("BREAD"));
-		Assert.Equal(1, Cell(0, 0).count);
-		Put("RU", 1, 3);
-		Put("CK", 3, 3);
-		Assert.Equal(0, Cell(0, 0).count);
-		Assert.Equal("B", Cell(0, 0).label.text);
+		Assert.Equal(1, Player.Cell(0, 0).count);
+		Player.Drop("RU", 1, 3);
+		Player.Drop("CK", 3, 3);
+		Assert.Equal(0, Player.Cell(0, 0).count);
+		Assert.Equal("B", Player.Cell(0, 0).label.text);
 		Assert.True(Solved("TRUCK") && Solved("BREAD"));
 		Assert.False(Solved("BOAT"));
 		Assert.Equal(1, Board.scoring.combos);
@@ -310,30 +249,30 @@ public class PlayTests
 	{
 		Player.Start(4);
 		Player.OpenLevel(5);
-		Put("AR", 2, 0);
+		Player.Drop("AR", 2, 0);
 		Assert.Equal(2, Multiplier);
 		// ET on EN's cells completes TEN with the wrong pair.
-		Vector2[] et = Move("ET", 1, 1);
+		Vector2[] et = Player.Move("ET", 1, 1);
 		Program.Drag(et[0], et[1]);
 		Engine.Run(0.3f);
-		Assert.NotEqual(0f, Cell(1, 0).transform.eulerAngles.z);
+		Assert.NotEqual(0f, Player.Cell(1, 0).transform.eulerAngles.z);
 		Program.Command("wait 2");
 		Assert.False(Solved("TEN"));
 		Assert.Equal(1, Multiplier);
 
 		Menu("MenuReset");
 		Board.multiplier_mode = eMultiplierType.Minus1OrReset;
-		Put("AR", 2, 0);
-		Put("ET", 1, 1);
+		Player.Drop("AR", 2, 0);
+		Player.Drop("ET", 1, 1);
 		Assert.Equal(2, Multiplier);
-		Put("EN", 2, 2);
+		Player.Drop("EN", 2, 2);
 		Assert.Equal(1, Multiplier);
 
 		Menu("MenuReset");
 		Board.multiplier_mode = eMultiplierType.WordCountMinus1;
 		// Two words at once step it by one.
-		Put("ET", 2, 2);
-		Put("AR", 2, 0);
+		Player.Drop("ET", 2, 2);
+		Player.Drop("AR", 2, 0);
 		Assert.True(Solved("RAT") && Solved("STAR"));
 		Assert.Equal(2, Multiplier);
 	}

@@ -5,22 +5,9 @@ using UnityEngine;
 using Xunit;
 
 // The tutorial through the example's scene: level 1's "How to play", the hints of levels 6 and 7, the pause menu.
-public class TutorialTests : IDisposable
+public class TutorialTests
 {
 	readonly List<eTutorialState> seen = new List<eTutorialState>();
-
-	// The tutorial's statics and events outlive a scene, as they would in one run of the game; each test starts as a
-	// new run.
-	public TutorialTests()
-	{
-		Dispose();
-	}
-
-	public void Dispose()
-	{
-		WDEvents.ClearAllEvents();
-		TutorialManager.DestroyInstance();
-	}
 
 	// Starts a player with that many levels unlocked, opens the level and records the states the tutorial reports.
 	void Open(int level, int levels_unlocked = 0)
@@ -82,7 +69,7 @@ public class TutorialTests : IDisposable
 		Assert.Equal(new[] { eTutorialState.Text4, eTutorialState.Text5 }, seen.Skip(seen.Count - 2));
 		Assert.Contains("hint_text: That pair does not fit there", Program.Show());
 
-		Program.Command("drag " + At(Player.Pair("OE").transform.position) + " 900 300");
+		Program.Command("drag " + Player.Point(Player.Pair("OE").transform.position) + " 900 300");
 		Program.Command("wait 1");
 		Assert.Equal(new[] { eTutorialState.Text4, eTutorialState.Text3 }, seen.Skip(seen.Count - 2));
 		Assert.False(Placed("OE"));
@@ -145,11 +132,5 @@ public class TutorialTests : IDisposable
 		Assert.Equal(eTutorialState.End, seen.Last());
 		Assert.False(TutorialManager.block_input);
 		Assert.True(Placed("OE"));
-	}
-
-	static string At(Vector3 world)
-	{
-		Vector3 s = Camera.main.WorldToScreenPoint(world);
-		return string.Format("{0:0} {1:0}", s.x, s.y);
 	}
 }

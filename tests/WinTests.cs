@@ -89,8 +89,11 @@ public class WinTests
 	{
 		int raised = -1;
 		System.Action<int> watch = level => raised = level;
-		WDEvents.onLevelUnlockedTest += watch;
-		WinLevelTwo(() => Globals.HintCount = 5);
+		WinLevelTwo(() =>
+		{
+			Globals.HintCount = 5;
+			WDEvents.onLevelUnlockedTest += watch;
+		});
 		Program.Command("wait 2");
 		Assert.Equal(2, Globals.levels_unlocked);
 		Assert.Equal(2, ES2.Load<int>(Globals.dataFile + "unlocked_levels"));
