@@ -34,7 +34,7 @@ public static class Program
 		Engine.Reset();
 		string data = Path.Combine(AppContext.BaseDirectory, "data");
 		Environment.SetEnvironmentVariable("SHEET_PROXY_URL", SheetService.Start(data));
-		save_folder = save_folder ?? Path.Combine(Path.GetTempPath(), "wordgame-save");
+		save_folder = save_folder ?? Path.GetFullPath("save");
 		Directory.CreateDirectory(save_folder);
 		Engine.SetDataPath(save_folder);
 		Scenes.data_folder = data;
@@ -68,7 +68,7 @@ public static class Program
 				Drag(Point(w, 1), Point(w, 3));
 				Engine.Run(1f);
 				return "dragged";
-			case "key":
+			case "key" when w.Length > 1 && w[1] == "escape":
 				Engine.PressKey(KeyCode.Escape);
 				Engine.Run(1f);
 				return Engine.quitRequested ? "the game quit" : "pressed escape";
