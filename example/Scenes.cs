@@ -414,12 +414,13 @@ static class Scenes
 	static LevelSelectButton LevelButtonPrefab()
 	{
 		var button = Engine.Prefab("LevelButton").AddComponent<LevelSelectButton>();
-		button.gameObject.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
-		button.gameObject.AddComponent<LevelSelectLoadLevel>().button = button;
 		button.stars = new SpriteRenderer[3];
 		for (int i = 0; i < 3; i++)
 			button.stars[i] = Make<SpriteRenderer>("star" + (i + 1), button);
 		Fill(button);
+		// Only the unlocked face takes touches, so a locked level does not open.
+		button.unlocked_parent.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
+		button.unlocked_parent.AddComponent<LevelSelectLoadLevel>().button = button;
 		return button;
 	}
 

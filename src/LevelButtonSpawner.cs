@@ -178,9 +178,9 @@ public class LevelButtonSpawner : MonoBehaviour
 			}
 			indexpool++;
 		}
-        // Near the start of the list the unlocked level is not in the middle slot, so its actual
+        // Near either end of the list the unlocked level is not in the middle slot, so its actual
         // slot index is returned instead.
-        if( currentPosition > Globals.levels_unlocked )
+        if( pool[currentPosition].level_number != Globals.levels_unlocked )
         {
 			int count = 0;
 			for ( int i = 0; i < pool.Count; i++)

@@ -11,8 +11,17 @@ public class StartTests
 		Assert.Contains("level 1 unlocked \"" + DB.LEVELS[0].Clue + "\"", map);
 		Assert.Contains("level 2 locked", map);
 
-		Program.Command("touch 540 960");
+		Player.OpenPanel(2);
+		Assert.Contains("open panels: none", Program.Show());
+		Player.OpenPanel(1);
 		Assert.Contains("open panels: StartReveal", Program.Show());
 		Assert.Contains("level_text: Level 001 | hint_text: " + DB.LEVELS[0].Clue, Program.Show());
+	}
+
+	[Fact]
+	public void TheMapCentresTheLevelToPlayNearTheEndOfTheList()
+	{
+		Player.Start(10);
+		Assert.Contains("level 11 unlocked \"" + DB.LEVELS[10].Clue + "\" stars 0 at (540 ", Program.Show());
 	}
 }
