@@ -29,7 +29,6 @@ namespace UnityEngine
 		public void AddEvent(string state, float time, string function) => m_Events.Add(new AnimationEvent { state = state, time = time, function = function });
 
 		public void SetBool(string name, bool value) => m_Parameters[name] = value;
-		public bool GetBool(string name) => m_Parameters.TryGetValue(name, out var v) && v is bool b && b;
 		public void SetInteger(string name, int value) => m_Parameters[name] = value;
 		public int GetInteger(string name) => m_Parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
 

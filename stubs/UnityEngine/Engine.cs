@@ -79,13 +79,6 @@ namespace UnityEngine
 		// build inside a scene build); Instantiate gives a live scene copy.
 		public static GameObject Prefab(string name) => new GameObject(name) { m_PrefabRoot = true };
 
-		public static void SetScreen(int width, int height, float dpi)
-		{
-			s_Width = width;
-			s_Height = height;
-			s_Dpi = dpi;
-		}
-
 		public static void SetDataPath(string folder) => s_DataPath = folder;
 
 		// One touch (also the mouse, button 0) for the coming frame; Began/Moved become Stationary after it, Ended/Canceled end it.
