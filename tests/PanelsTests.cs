@@ -278,4 +278,28 @@ public class PanelsTests
 			Assert.Equal(listed.OrderBy(x => x), runs.OrderBy(x => x));
 		}
 	}
+
+	// Only one layout holds all the words: a 12-letter word across (or down) the whole 12-wide grid with LX hanging
+	// off its last letter, and the square AB over CD, where a new letter makes a run of two that another word fills.
+	// AB, AC and BD always make the run CD, which only the word too long for the grid holds: no layout is valid.
+	[Theory]
+	[InlineData("abcdefghijkl lx", 2)]
+	[InlineData("ab cd ac bd", 4)]
+	[InlineData("ab ac bd cdefghijklmnop", 0)]
+	public void TheGeneratorPlacesEveryWordWhereOnlyOneLayoutHoldsThemAll(string words, int placed)
+	{
+		Assert.Equal(placed, Run("generate " + words).Split('\n').Count(l => l.Contains(" at col ")));
+	}
+
+	// No upper limit (0) keeps the chain AB, BC, CD over XY with XZ; limits that no attempt meets are widened.
+	[Theory]
+	[InlineData("AB BC CD XY XZ", 2, 0, 3)]
+	[InlineData("AB BC", 1, 1, 2)]
+	public void TheGeneratorKeepsLayoutsAboveTheMinimumAndWidensLimitsNoneMeets(string words, int min_words, int max_words, int placed)
+	{
+		var generator = new WDGenerator.WDPuzzleGenerator(words.Split(' ').ToList(), 12, 12, min_words, max_words);
+		List<Word> used = null;
+		generator.PopulateLevelData(ref used);
+		Assert.Equal(placed, used.Count);
+	}
 }

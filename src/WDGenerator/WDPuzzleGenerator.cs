@@ -49,9 +49,9 @@ namespace WDGenerator
 		public WDPuzzleGenerator( List<string> words, int width=12, int height=30, int min_words=0, int max_words=0 )
 		{
 			m_WordList	= words;
-			if( m_min_words >= m_WordList.Count ) 
+			if( min_words >= m_WordList.Count ) 
 			{
-				m_min_words = m_WordList.Count - 1;
+				min_words = m_WordList.Count - 1;
 			}
             // A min_words below 1 becomes 5; a max_words of 0 means no upper limit once Generate
             // runs.
@@ -65,7 +65,7 @@ namespace WDGenerator
 		public void Generate()
 		{
 			m_max_words = (m_max_words < 1) ? 0 : m_max_words;
-            if (m_max_words < m_min_words)
+            if (m_max_words > 0 && m_max_words < m_min_words)
             {
                 m_max_words = m_min_words;
             }
@@ -319,9 +319,9 @@ namespace WDGenerator
 			int lastX = ((Direction == _Direction.HORIZONTAL) ? 1 : 0);
 			int lastY = ((Direction == _Direction.VERTICAL) ? 1 : 0);
 			
-			// The word must end before the last usable row or column, so the cell after it still
-			// lies inside the border.
-			if ((col + (lastX * Word.Length) >= m_LastCol) || (row + (lastY * Word.Length) >= m_LastRow))
+			// The word must end on the last usable row or column at the latest, so the cell after it
+			// still lies inside the border.
+			if ((col + (lastX * (Word.Length - 1)) > m_LastCol) || (row + (lastY * (Word.Length - 1)) > m_LastRow))
 				return false;
 			
 			m_Puzzle[row - lastY, col - lastX].m_bKeepClear = true;
@@ -333,7 +333,7 @@ namespace WDGenerator
 				col += (byte)lastX;
 				row += (byte)lastY;
 				
-				if( (col >= m_LastCol) || (row >= m_LastRow) ) 
+				if( (col > m_LastCol) || (row > m_LastRow) ) 
 				{
 					break;
 				}
@@ -494,14 +494,14 @@ namespace WDGenerator
 			}
 
 			int i = 0;
-			while (i < m_RandomWordList.Count-1)
+			while (i < m_RandomWordList.Count)
 			{
 				if( i == PositionInList ) 
 				{
 					i++;
 					continue;
 				}
-				string line = m_RandomWordList[++i];
+				string line = m_RandomWordList[i++];
 				if ( line.IndexOf( str ) >= 0 )
 				{
 					return true;
@@ -596,14 +596,18 @@ namespace WDGenerator
                 }
 			}
 
-            // When no attempt met the word-count limits, limits are widened to 1..Count-1 and the
-            // whole search runs again.
-            if(m_UsedWordsList == null )
+            // When no attempt met the word-count limits, limits are widened to 1..Count and the
+            // whole search runs again; when no valid layout met even those, no word is used.
+            if(m_UsedWordsList == null && (m_min_words != 1 || m_max_words != m_WordList.Count))
             {
 				m_min_words = 1;
-				m_max_words = m_WordList.Count - 1;
+				m_max_words = m_WordList.Count;
 				_doGeneratePuzzle();
 				return;
+			}
+			if(m_UsedWordsList == null )
+			{
+				m_UsedWordsList = new List<Word>();
 			}
 
 			StartPoint = new CSize(0, 0);
