@@ -336,8 +336,7 @@ public class BoardManager : BoardData
 		
 		foreach(DraggableTile tile in tiles)
 		{
-			// The touch reach grows with screen density, using 160 dpi as the base, but the return
-			// line compares against the unscaled max_touch_reach.
+			// The touch reach grows with screen density, using 160 dpi as the base.
 			float adjusted_reach = max_touch_reach * Mathf.Max( 1, Screen.dpi / 160f);
 			Vector3 tile_screen_pos = Camera.main.WorldToScreenPoint(tile.transform.position);
 			float dist = Vector3.Distance(mouse_pos, tile_screen_pos);
@@ -349,7 +348,7 @@ public class BoardManager : BoardData
 			}
 		}
 			
-		return closest <= max_touch_reach ? ret_val : null;
+		return closest <= max_touch_reach * Mathf.Max( 1, Screen.dpi / 160f) ? ret_val : null;
 	}
 
 	void DoInputWait()
@@ -577,7 +576,7 @@ public class BoardManager : BoardData
 			moves_left_text.text = string.Empty;
 		}
 		
-		scoring.score_slider.maxValue = scoring.stars.Length  == 0 ? scoring.stars[0] : scoring.stars[scoring.stars.Length-1] * 1.20f;
+		scoring.score_slider.maxValue = scoring.stars.Length  == 0 ? 0 : scoring.stars[scoring.stars.Length-1] * 1.20f;
 		scoring.score_slider.value = 0;
 	}
 	

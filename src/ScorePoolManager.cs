@@ -13,6 +13,7 @@ public class ScorePoolManager : MonoBehaviour {
     const int spawn_count = 15;
 
     List<LetterScoring> scores;
+    int spawned = spawn_count;
     public Action onAllScoresAwarded;
 
     public LetterScoring score_prefab;
@@ -42,6 +43,7 @@ public class ScorePoolManager : MonoBehaviour {
             LetterScoring newScore = GameObject.Instantiate(score_prefab, this.transform.position, Quaternion.identity) as LetterScoring;
             newScore.transform.SetParent(transform, false);
             scores.Add(newScore);
+            spawned++;
             // The recursion ends because the list now holds one object.
             Requisition(location, score);
         }
@@ -51,9 +53,8 @@ public class ScorePoolManager : MonoBehaviour {
         scores.Add(prefab);
         prefab.transform.SetParent(transform, false);
         prefab.transform.localPosition = new Vector3(0, -1000, 0);
-        // The event fires only when the pool is back at exactly spawn_count. After overflow
-        // objects have been added it rises above that and never fires.
-        if (scores.Count == spawn_count && onAllScoresAwarded != null) {
+        // The event fires only when every object made, overflow ones included, is back in the pool.
+        if (scores.Count == spawned && onAllScoresAwarded != null) {
             onAllScoresAwarded();
         }
     }

@@ -21,8 +21,9 @@ public class ScreenBlur : MonoBehaviour {
     public float show_speed = 2f;
 
     public static void ShowBlur(bool show = true, bool in_technicolor = false) {
-        // Calls that overlap run their fades at the same time, and the one that finishes last
-        // decides the final alpha.
+        // A new call stops the fade still running, so the latest call decides the final alpha and
+        // whether the panel stays on.
+        Instance.StopAllCoroutines();
         Instance.StartCoroutine(Instance.GradualShow(show, in_technicolor));
     }
 

@@ -336,7 +336,7 @@ public class TileMan : Character
 				continue;
 			}
 
-			if (!walking || (walking && state == eTMStateMachines.Walking) || (!dancing || (dancing && state == eTMStateMachines.Dancing)))
+			if ((!walking || (walking && state == eTMStateMachines.Walking)) && (!dancing || (dancing && state == eTMStateMachines.Dancing)))
 			{
 				if (GUILayout.Button(state.ToString()))
 				{

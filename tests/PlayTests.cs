@@ -75,6 +75,21 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void EveryLevelPlayedDealsItsOwnReversedPairs()
+	{
+		Player.Start(3);
+		// Level 4 deals up to two pairs reversed at random each time it is played, not two a run.
+		int dealt = 0;
+		for (int i = 0; i < 40 && dealt <= DB.LEVELS[3].MaxReversed; i++)
+		{
+			Player.OpenLevel(4);
+			dealt += Board.draggableTileList.Count(p => p.IsMain && p.reversed);
+			Menu("MenuExit");
+		}
+		Assert.True(dealt > DB.LEVELS[3].MaxReversed);
+	}
+
+	[Fact]
 	public void APairTurnsToTheLitCellIsPlacedPickedUpAndSentHome()
 	{
 		Player.Start(1);
@@ -148,6 +163,23 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void AllScoresAreAwardedOnlyOnceTheLastIsInAfterThePoolRanShort()
+	{
+		Player.Start(1);
+		Player.OpenLevel(2);
+		int at_signal = -1;
+		ScorePoolManager.Instance.onAllScoresAwarded += () => at_signal = Board.scoring.score;
+		// More scores in flight than the pool's 15, then a later word's three.
+		foreach (int count in new[] { 16, 3 })
+		{
+			for (int i = 0; i < count; i++)
+				ScorePoolManager.Instance.Requisition(Player.Cell(2, 0).transform.position, 10);
+			Program.Command("wait 2");
+			Assert.Equal(Board.scoring.score, at_signal);
+		}
+	}
+
+	[Fact]
 	public void TheHintPlacesOnePairAfterItsCoolDown()
 	{
 		Player.Start(1);
@@ -195,6 +227,19 @@ public class PlayTests
 		Assert.Equal(400 - DB.GAMEDATA[0].skipLevelCost, Globals.currency);
 		Assert.Equal(2, Globals.levels_unlocked);
 		Assert.True(LevelSelectManager.Instance.map.activeSelf);
+	}
+
+	[Fact]
+	public void ABlurShownWhileAHideFadesStaysUp()
+	{
+		Player.Start(1);
+		Player.OpenLevel(2);
+		// A show less than half a second after a hide began.
+		ScreenBlur.ShowBlur(false);
+		Engine.Run(0.2f);
+		ScreenBlur.ShowBlur(true, true);
+		Program.Command("wait 1");
+		Assert.True(ScreenBlur.Instance.is_active);
 	}
 
 	// Rules the steps rest on.
