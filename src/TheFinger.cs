@@ -176,6 +176,7 @@ public class TheFinger : MonoBehaviour
   {
     // With end false the finger fades back in instead of out, but the loop still stops.
     isFingerAnimating = false;
+    isFingerAnimatingPaused = false;
 
     if (loop_coroutine != null) {
       StopCoroutine (loop_coroutine);// stop loop if any
@@ -213,6 +214,10 @@ public class TheFinger : MonoBehaviour
       index = 1;
       while (index < path.Length)
       {
+        yield return new WaitWhile (() => {// hold while paused between moves
+          return isFingerAnimatingPaused;
+        });
+
         MoveTheFinger (path [index]);// move finger to new location
         
         yield return new WaitForEndOfFrame ();// make sure finger was sent to new location

@@ -282,9 +282,7 @@ public class TutorialBubble : TutorialBubbleBase
 
     switch (arrow_orientation) {
     case Orientation.North:
-      // North uses the full height while the other sides use half, so North sits farther from the
-      // centre.
-      desired_pos = new Vector3 (arrow_position.x, bubble_height + 0.5f);
+      desired_pos = new Vector3 (arrow_position.x, bubble_height / 2f + arrow_mask.sizeDelta.y / 2f - 0.5f);
       break;
     case Orientation.East:
       // Places the mask just past the bubble edge: with width 200 and mask height 40, East x is
@@ -312,7 +310,9 @@ public class TutorialBubble : TutorialBubbleBase
       round_arrow.transform.DORotate (to_target ? Vector3.zero : new Vector3 (0f, 0f, 90f), duration, RotateMode.Fast)
         .OnComplete (() => {
 
-          if (show_button) {
+          if (!to_target) {
+            ShowText (false);// hide text before fading out bubble
+          } else if (show_button) {
             ShowButton (true);// reveal button after arrow has been scaled out
           } else {
             MarkAsDone (to_target);// otherwise, signal tutorial as complete already

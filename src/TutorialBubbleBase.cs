@@ -214,13 +214,12 @@ public abstract class TutorialBubbleBase : MonoBehaviour
 			}
 
 		} else {
+			// Cleared before the callback, which can reopen the bubble for the next state.
+			open = false;
+
 			if (onRevertComplete != null) {
 				onRevertComplete ();
 			}
-
-			// Cleared after the callback, which can already have reopened the bubble for the next
-			// state.
-			open = false;
 		}
 	}
 }

@@ -57,9 +57,9 @@ public class TutorialBubbleFinger : TutorialBubbleBase {
   {
     if (show) {// shows tutorial bubble
 
-			// An empty path shows nothing, open stays false and MarkAsDone is not called, so
-			// transitioning stays set.
+			// An empty path shows nothing and open stays false; the transition ends here.
 			if (target_data.path.Length == 0) {// no path defined... no show...
+				transitioning = false;
 				return;
 			}
 			
@@ -99,8 +99,8 @@ public class TutorialBubbleFinger : TutorialBubbleBase {
   protected override void OnTextRevealed () { }
   protected override void OnBubbleClosed () {
 		open = false;
-		MarkAsDone (false);
     the_finger.gameObject.SetActive (false);// hide cursor
+		MarkAsDone (false);
   }
 
   protected override void OnTextHidden () {

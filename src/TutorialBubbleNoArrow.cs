@@ -126,10 +126,10 @@ public class TutorialBubbleNoArrow : TutorialBubbleBase
 	protected override void OnBubbleRevealed()
 	{
 		ShowText(true);
-		Transition(true);
 	}
 	protected override void OnTextRevealed()
 	{
+		Transition(true);
 	}
 	protected override void OnBubbleClosed()
 	{

@@ -305,7 +305,7 @@ public class TutorialManager : MonoBehaviour
 	#endregion
 	#region State Callbacks
 
-	public void onInactive() { block_input = false; tutorial_active = false; PositionOffScreen(true); header_text.color.SetAlpha(0f); header_text.text = string.Empty; gameObject.SetActive(false); }
+	public void onInactive() { block_input = false; tutorial_active = false; PositionOffScreen(true); header_text.color = header_text.color.SetAlpha(0f); header_text.text = string.Empty; gameObject.SetActive(false); }
 
 	public void ResetBubbles()
 	{

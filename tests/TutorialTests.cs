@@ -133,4 +133,76 @@ public class TutorialTests
 		Assert.False(TutorialManager.block_input);
 		Assert.True(Placed("OE"));
 	}
+
+	// The level 1 content's entry for that bubble in that state.
+	static BubbleData Entry(eTutorialState state, TutorialBubbleBase bubble)
+	{
+		return TutorialManager.Instance.data.GetDataForState(state).Single(d => d.bubble_number == bubble.bubble_id);
+	}
+
+	[Fact]
+	public void TappingAPairInTheFingerStepKeepsTheFingerUntilThePairIsDropped()
+	{
+		Open(1);
+		Check();
+		Check();
+		Program.Command("touch " + Player.Point(Player.Pair("OE").transform.position));
+		Program.Command("wait 1");
+		Assert.Equal(eTutorialState.Text3, seen.Last());
+		Assert.True(TheFinger.Instance.gameObject.activeSelf);
+
+		Player.Drop("OE", 0, 0);
+		Assert.Equal(eTutorialState.Text5, seen.Last());
+		Assert.False(TheFinger.Instance.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ANorthArrowTouchesTheBubblesTopEdge()
+	{
+		Player.Start();
+		TutorialBubble main = (TutorialBubble)TutorialManager.Instance.bubble_main;
+		Entry(eTutorialState.Text3, main).arrow_o = Orientation.North;
+		main.arrow_mask.sizeDelta = new Vector2(60f, 40f);
+		Player.OpenLevel(1);
+		Check();
+		Check();
+		Program.Command("wait 1");
+		Assert.Equal(200f / 2f + 40f / 2f - 0.5f, main.arrow_mask.localPosition.y);
+	}
+
+	[Fact]
+	public void ARoundArrowBubbleWithAButtonClosesWhenTapped()
+	{
+		Player.Start();
+		TutorialBubble main = (TutorialBubble)TutorialManager.Instance.bubble_main;
+		Entry(eTutorialState.Text5, main).use_round_arrow = true;
+		WDEvents.onTutorialStateChanged += seen.Add;
+		Player.OpenLevel(1);
+		Check();
+		Check();
+		Player.Drop("OE", 0, 0);
+		Check();
+		Program.Command("wait 2");
+		Assert.Equal(eTutorialState.End, seen.Last());
+		Assert.False(main.IsOpen);
+		Assert.False(TutorialManager.tutorial_active);
+		Assert.DoesNotContain("That pair does not fit there", Program.Show());
+	}
+
+	[Fact]
+	public void AFingerStepWithoutAPathDoesNotStopALaterFingerStep()
+	{
+		Player.Start();
+		TutorialData data = TutorialManager.Instance.data;
+		BubbleData finger = Entry(eTutorialState.Text3, TutorialManager.Instance.bubble_finger);
+		data.data = data.data.Append(new BubbleData { bubble_number = finger.bubble_number, bind_to_state = eTutorialState.Text5, masks = new Rect[0], path = finger.path }).ToArray();
+		finger.path = new Vector3[0];
+		Player.OpenLevel(1);
+		Check();
+		Check();
+		Assert.False(TheFinger.Instance.gameObject.activeSelf);
+
+		Player.Drop("OE", 0, 0);
+		Assert.True(TheFinger.Instance.gameObject.activeSelf);
+	}
 }
