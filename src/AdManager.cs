@@ -45,6 +45,11 @@ public class AdManager : MonoBehaviour {
         AppLovin.InitializeSdk ();
     }
 
+    void OnDestroy() {
+        AndroidAdMob.Client.OnInterstitialLoaded -= OnInterstisialsLoaded;
+        AndroidAdMob.Client.OnInterstitialOpened -= OnInterstisialsOpen;
+    }
+
     void OnInterstisialsLoaded() {
         IsInterstisialsAdReady = true;
     }

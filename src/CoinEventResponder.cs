@@ -17,11 +17,23 @@ public class CoinEventResponder : MonoBehaviour, IPointerClickHandler
 
     void Awake()
     {
-        // Subscribes in Awake with no matching unsubscribe; WDEvents.ClearAllEvents leaves
+        // Subscribes in Awake and unsubscribes in OnDestroy; WDEvents.ClearAllEvents leaves
         // onCoinReachesWallet in place.
         WDEvents.onCoinsUpdated += UpdateCoinsText;
 		WDEvents.onCoinReachesWallet += PulseCoin;
     }
+
+    void OnDestroy()
+    {
+        WDEvents.onCoinsUpdated -= UpdateCoinsText;
+		WDEvents.onCoinReachesWallet -= PulseCoin;
+    }
+
+	// Disabling stops doPulse before it clears pulse_tween, so it is cleared here.
+	void OnDisable()
+	{
+		pulse_tween = null;
+	}
 
     void UpdateCoinsText(int amount)
     {

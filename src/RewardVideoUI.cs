@@ -188,8 +188,10 @@ public class RewardVideoUI : MonoBehaviour
             });
         } else {
             button_obj.localScale = Vector3.one;
-            temp_total = current_value = 0;
-            coins_value_text.text = Scoring.Instance.coins_earned.AsCurrency();
+            temp_total = 0;
+            // The counter starts at the earned coins, so a double counts on from there.
+            current_value = Scoring.Instance.coins_earned;
+            coins_value_text.text = current_value.AsCurrency();
             if (AdIsAvailable) {
                 // This shifts the counter 90 units left to make room for the double button,
                 // matching the -90 used in ShowDazzleThenButton.
@@ -315,9 +317,8 @@ public class RewardVideoUI : MonoBehaviour
             // example, 30 coins give 1.5 seconds.
             float audio_duration = Mathf.Max(coins_to_spawn * 0.05f, 0.5f);
             AudioManager.PlayWithFade(eAudioTypes.FXLooping, AudioManager.Instance.clips.level_complete_coin_loop, 0.5f, audio_duration, 0.15f, 0.25f);
-            // The post-decrement with >= spawns one more coin than coins_to_spawn, so 0 earned
-            // coins still spawns one.
-            while (coins_to_spawn-- >= 0) {
+            // One coin is spawned for each coin earned, so 0 earned coins spawns none.
+            while (coins_to_spawn-- > 0) {
                 SpawnCoin();
                 yield return new WaitForSeconds(coins_adding_delay + UnityEngine.Random.value * coins_adding_delay);
             }

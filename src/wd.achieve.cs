@@ -52,16 +52,16 @@ public class WDAchieve : MonoBehaviour {
 		// The saved string has one token per achievement in table order, for example "x,_,x".
 		string[] data = data_string.Split(',');
 
-        // If there are fewer tokens than table entries, all flags are reset and any earned ones
-        // are lost. Extra tokens are ignored.
-        if ( String.IsNullOrEmpty(data_string) || data.Length < DB.ACHIEVEMENTS.Length ){
+        // Table entries with no token (a save from before they were added) read as not earned.
+        // Extra tokens are ignored.
+        if ( String.IsNullOrEmpty(data_string) ){
             ResetAchievements();
         }
         else {
             achievements = new bool[DB.ACHIEVEMENTS.Length];
 			for ( int i = 0; i < DB.ACHIEVEMENTS.Length; i++ ){
 				// Only "x" counts as earned; any other token reads as not earned.
-				achievements[i] = data[i] == "x";
+				achievements[i] = i < data.Length && data[i] == "x";
 			}
 		}
         
@@ -263,6 +263,16 @@ public class WDAchieve : MonoBehaviour {
                                         SA.Common.Pattern.Singleton<GooglePlayManager>.Instance.UnlockAchievementById(DB.ACHIEVEMENTS[(int)i].google_id);
                                 }
                                 break;
+                        case DBTypes.ACHIEVEMENTS.eID.HelloStranger:
+                        case DBTypes.ACHIEVEMENTS.eID.WelcomeBack:
+                                if (data != null && ( int ) data.data >= 1)
+                                {
+                                        save = true;
+                                        AchieveAward(i);
+                                        Debug.Log("ULOCKED ANDROID ACHIVEMENT " + DB.ACHIEVEMENTS[(int)i].google_id);
+                                        SA.Common.Pattern.Singleton<GooglePlayManager>.Instance.UnlockAchievementById(DB.ACHIEVEMENTS[(int)i].google_id);
+                                }
+                                break;
 
             }		
 		}
@@ -301,9 +311,9 @@ public class WDAchieve : MonoBehaviour {
         // The time is saved and parsed with the current culture's format, so reading it back
         // relies on that format staying the same.
         DateTime lastDT = DateTime.Parse( lastString );
-        // Hours is only the hours part of the span (0 to 23), not the total. Two days and five
-        // hours gives days 2 and hours 5.
-        int hours = DateTime.Now.Subtract(lastDT).Hours;
+        // Days and hours are each the whole span: two days and five hours gives days 2 and
+        // hours 53. A day away earns HelloStranger, an hour away WelcomeBack.
+        int hours = ( int ) DateTime.Now.Subtract(lastDT).TotalHours;
         int days = DateTime.Now.Subtract(lastDT).Days;
 
         WDAchieveData donow = new WDAchieveData( DBTypes.ACHIEVEMENTS.eID.HelloStranger, days);

@@ -158,6 +158,36 @@ public class PanelsTests
 			Assert.Contains(DB.ACHIEVEMENTS[(int)eID.LearningToPlay].google_id, reported);
 	}
 
+	// Coming back to the game (focus or resume) after an hour earns WelcomeBack, after a day also HelloStranger.
+	[Theory]
+	[InlineData(0.5, false, false)]
+	[InlineData(3, false, true)]
+	[InlineData(48.5, true, true)]
+	public void ComingBackAfterAnHourGrantsWelcomeBackAndAfterADayHelloStranger(double hours_away, bool stranger, bool welcome)
+	{
+		Start();
+		ES2.Save<string>(DateTime.Now.AddHours(-hours_away).ToString(), Globals.dataFile + "LastPlayed");
+		WDAchieve.Instance.SendMessage(stranger ? "OnApplicationPause" : "OnApplicationFocus", !stranger);
+		Assert.Equal(stranger, Earned(eID.HelloStranger));
+		Assert.Equal(welcome, Earned(eID.WelcomeBack));
+	}
+
+	// A save from before the table grew keeps the awards it holds.
+	[Fact]
+	public void AnOlderSaveWithFewerAwardsKeepsTheEarnedOnes()
+	{
+		string save = Start();
+		ES2.Save<string>("x,_,x", Globals.dataFile + "achievements");
+		Run("quit");
+		Program.Start(save);
+		Run("tap Settings");
+		Run("tap music_button");
+		Assert.True(Earned(eID.SneakyPeek));
+		Assert.False(Earned(eID.AHintADay));
+		Assert.True(Earned(eID.LuckyStars));
+		Assert.True(Earned(eID.Shhhhhh));
+	}
+
 	[Fact]
 	public void TheBackKeyClosesTheShopTheSettingsAndTheStartPanelThenQuitsOnTheMap()
 	{

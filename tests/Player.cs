@@ -11,6 +11,7 @@ public static class Player
 	public static string Start(int levels_unlocked = 0)
 	{
 		WDEvents.ClearAllEvents();
+		WDEvents.onCoinReachesWallet = null;
 		TutorialManager.DestroyInstance();
 		string save = Path.Combine(Path.GetTempPath(), "wordgame-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(save);

@@ -1,3 +1,5 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class StartTests
@@ -16,6 +18,19 @@ public class StartTests
 		Player.OpenPanel(1);
 		Assert.Contains("open panels: StartReveal", Program.Show());
 		Assert.Contains("level_text: Level 001 | hint_text: " + DB.LEVELS[0].Clue, Program.Show());
+	}
+
+	// The wallet's events keep only the live scene's coin counter.
+	[Fact]
+	public void AfterTheGameSceneReloadsOnlyItsCoinCounterListens()
+	{
+		Player.Start();
+		SceneManager.LoadScene("Game");
+		Engine.Run(1f);
+		Globals.SetCurrency(500);
+		Assert.Contains("coin_text: x500", Program.Show());
+		Assert.Single(WDEvents.onCoinsUpdated.GetInvocationList());
+		Assert.Single(WDEvents.onCoinReachesWallet.GetInvocationList());
 	}
 
 	[Fact]

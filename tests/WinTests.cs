@@ -85,6 +85,18 @@ public class WinTests
 	}
 
 	[Fact]
+	public void AfterASkipTheDoubleCountsOnFromTheEarnedCoins()
+	{
+		WinLevelTwo();
+		Program.Command("tap VictoryReveal");
+		Program.Command("wait 1");
+		Program.Command("tap DoubleIt");
+		Program.Command("wait 12");
+		Assert.Contains("coins_value_text: 100", Program.Show());
+		Assert.Contains("coins: 500", Program.Show());
+	}
+
+	[Fact]
 	public void TheNextLevelIsUnlockedTheAwardsAreCheckedAndTheMapAnimatesTheUnlock()
 	{
 		int raised = -1;
