@@ -31,8 +31,9 @@ public class ScoreScroller : MonoBehaviour
 
         AmazonDynamoManager.Instance.FindScoresForLevel(levelID);
         // Subscribing after the request means the handler only sees data raised once
-        // FindScoresForLevel has returned. Each call adds one subscription, and each delivery
-        // removes one.
+        // FindScoresForLevel has returned. The handler is subscribed at most once, so a delivery
+        // builds one list, and the handler then unsubscribes.
+        AmazonDynamoManager.Instance.OnDataReceived -= OnDataAmazonReceived;
         AmazonDynamoManager.Instance.OnDataReceived += OnDataAmazonReceived;
     }
 
@@ -141,7 +142,7 @@ public class ScoreScroller : MonoBehaviour
     public string FormatName(string name)
     {
         string formattedName = string.Empty;
-        string[] splitted = name.Split(' ');
+        string[] splitted = name.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if(splitted.Length > 1)
         {
             // The last word is cut to its first letter, and every word gets a trailing space. "Ann

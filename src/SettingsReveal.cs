@@ -54,6 +54,7 @@ public class SettingsReveal : RevealBase
     private float button_appear_speed = 2f;
     private bool hasCheckedCloudSaves = false;
     private float hasClickedButton = 0;
+    private bool hasAddedListeners = false;
 
     private void Start()
     {
@@ -93,7 +94,7 @@ public class SettingsReveal : RevealBase
    
     void OnPlayerConnected()
     {
-        Debug.Log("Player Connected " + GooglePlayManager.Instance.player.name + "(" + GooglePlayManager.Instance.currentAccount + ")");
+        Debug.Log("Player Connected " + (GooglePlayManager.Instance.player != null ? GooglePlayManager.Instance.player.name : "") + "(" + GooglePlayManager.Instance.currentAccount + ")");
         // The handler is removed on first use, because the login button adds it again on each
         // press.
         GooglePlayConnection.ActionPlayerConnected -= OnPlayerConnected;
@@ -138,7 +139,10 @@ public class SettingsReveal : RevealBase
         RevealPanelHorizontally();
 
         // Taps within 0.1s of the last handled tap, or while achievements are open, are ignored.
-        // Each SpawnInstance adds another listener to these buttons.
+        // The listeners are added on the first SpawnInstance only.
+        if (hasAddedListeners)
+            return;
+        hasAddedListeners = true;
         facebook_login_button.onClick.AddListener(() => {
             if(Time.time - hasClickedButton < 0.1f)
 				return;
@@ -227,7 +231,9 @@ public class SettingsReveal : RevealBase
                 return;
 
             GooglePlayConnection.Instance.Connect();
+            GooglePlayConnection.ActionPlayerConnected -= OnPlayerConnected;
             GooglePlayConnection.ActionPlayerConnected += OnPlayerConnected;
+            hasClickedButton = Time.time;
 
         });
 
@@ -353,6 +359,7 @@ public class SettingsReveal : RevealBase
 
 		AmazonDynamoManager.Instance.LoadGameState(userID);
 		AmazonDynamoManager.Instance.OnSaveDataReceived += OnSaveDataReceived;
+		AmazonDynamoManager.Instance.OnSaveDataReceivedError -= OnSaveDataReceivedError;
 		AmazonDynamoManager.Instance.OnSaveDataReceivedError += OnSaveDataReceivedError;
 	}
 
@@ -497,8 +504,10 @@ public class SettingsReveal : RevealBase
     public void HandleCloudSave(string userID)
     {
         AmazonDynamoManager.Instance.SaveGameState(userID);
-        // Save results are reported through the success and error handlers.
+        // Save results are reported through the success and error handlers, each subscribed once.
+        AmazonDynamoManager.Instance.OnSaveSubmitted -= OnSaveSubmitted;
         AmazonDynamoManager.Instance.OnSaveSubmitted += OnSaveSubmitted;
+        AmazonDynamoManager.Instance.OnSaveSubmittedError -= OnSaveSubmittedError;
         AmazonDynamoManager.Instance.OnSaveSubmittedError += OnSaveSubmittedError;
     }
 

@@ -23,10 +23,17 @@ public class ScoreItem : MonoBehaviour {
         // This placeholder texture is replaced by the downloaded one before it is used.
         Texture2D tempTexture = new Texture2D(0, 0);
         www = new WWW(loadedURL);
-        // The sprite is built from the result even if the download failed.
+        // A failed download leaves the avatar as it is.
         yield return www;
 
+        Destroy(tempTexture);
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            www.Dispose();
+            yield break;
+        }
         Texture2D texture = www.texture;
+        www.Dispose();
         tempTexture = texture as Texture2D;
         Sprite sprite = Sprite.Create(tempTexture, new Rect(0, 0, tempTexture.width, tempTexture.height), new Vector2(0.5f, 0.5f));
 
@@ -45,8 +52,10 @@ public class ScoreItem : MonoBehaviour {
     }
 
     public void Kill() {
-        // This stops an avatar download that is still in progress, so a recycled row is not given
-        // a late image.
+        // This stops and releases an avatar download that is still in progress, so a recycled row
+        // is not given a late image.
         StopAllCoroutines();
+        if (www != null)
+            www.Dispose();
     }
 }

@@ -227,7 +227,7 @@ public class PanelsTests
 	public void TheScoreScrollerListsTheCloudScoresOfALevel()
 	{
 		string save = Start();
-		foreach (var (player, line) in new[] { ("ann", "L1\t120\tAnn Lee\t11\tx\nL2\t990\tAnn Lee\t11\tx"), ("bob", "L1\t340\tBob\t22\tx") })
+		foreach (var (player, line) in new[] { ("ann", "L1\t120\tAnn Lee\t11\tx\nL2\t990\tAnn Lee\t11\tx"), ("bob", "L1\t340\tBob\t22\tx"), ("cy", "L1\t50\tCy  Day \t33\tx") })
 		{
 			Directory.CreateDirectory(Path.Combine(save, "cloud", player));
 			File.WriteAllText(Path.Combine(save, "cloud", player, "scores.txt"), line);
@@ -243,10 +243,12 @@ public class PanelsTests
 		scroller.ContentParent = new GameObject("Content").transform;
 		scroller.ContentParent.gameObject.SetActive(false);
 
+		// Asked twice before the answer comes, it still lists each score once; a name's extra spaces are dropped.
+		scroller.GetAmazonScores("L1");
 		scroller.GetAmazonScores("L1");
 		Run("wait 1");
 		var rows = scroller.ContentParent.GetComponentsInChildren<ScoreItem>(true).Select(s => s.textRank.text + " " + s.textName.text + s.textScore.text);
-		Assert.Equal(new[] { "1 Bob340", "2 Ann L 120" }, rows);
+		Assert.Equal(new[] { "1 Bob340", "2 Ann L 120", "3 Cy D 50" }, rows);
 	}
 
 	// The layout's runs of two or more letters, across and down, must be exactly the words it lists.

@@ -3,20 +3,25 @@
 using System;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static readonly HttpClient s_Http = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+		readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
 		readonly Task<byte[]> m_Task;
 
 		public WWW(string url)
 		{
 			this.url = url;
-			m_Task = Task.Run(() => s_Http.GetByteArrayAsync(url));
+			m_Task = Task.Run(() => s_Http.GetByteArrayAsync(url, m_Cancel.Token));
 		}
+
+		// Aborts a download still running.
+		public void Dispose() => m_Cancel.Cancel();
 
 		public string url { get; }
 
