@@ -219,6 +219,8 @@ public class WDAchieve : MonoBehaviour {
                                 }
                                 break;
                         case DBTypes.ACHIEVEMENTS.eID.WindowShopping:
+                        case DBTypes.ACHIEVEMENTS.eID.HelloStranger:
+                        case DBTypes.ACHIEVEMENTS.eID.WelcomeBack:
                                 if (data != null && ( int ) data.data >= 1)
                                 {
                                         save = true;
@@ -256,16 +258,6 @@ public class WDAchieve : MonoBehaviour {
                                 break;
                         case DBTypes.ACHIEVEMENTS.eID.Score100k:
                                 if (data != null && ( int ) data.data >= 100000)
-                                {
-                                        save = true;
-                                        AchieveAward(i);
-                                        Debug.Log("ULOCKED ANDROID ACHIVEMENT " + DB.ACHIEVEMENTS[(int)i].google_id);
-                                        SA.Common.Pattern.Singleton<GooglePlayManager>.Instance.UnlockAchievementById(DB.ACHIEVEMENTS[(int)i].google_id);
-                                }
-                                break;
-                        case DBTypes.ACHIEVEMENTS.eID.HelloStranger:
-                        case DBTypes.ACHIEVEMENTS.eID.WelcomeBack:
-                                if (data != null && ( int ) data.data >= 1)
                                 {
                                         save = true;
                                         AchieveAward(i);
