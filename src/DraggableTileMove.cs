@@ -199,32 +199,32 @@ public class DraggableTileMove : MonoBehaviour
 
 		// Target index is twice the orientation's integer value, so each orientation lands on a
 		// straight, even-numbered orbit point.
-		int m_from = ((int)o) * 2;
-		int currentInt = 0;
+		int targetIndex = ((int)o) * 2;
+		int currentIndex = 0;
 		for(int i = 0; i < waypoints.Length; ++i)
 		{
 			if(currentWaypoint == waypoints[i])
-				currentInt = i;
+				currentIndex = i;
 		}
 		// Forward count walks up the array with wraparound and the backward count walks down it.
 		// From index 6 to 2 both counts are 4, and the tie goes forward through 7, 0, 1, 2. From 0
 		// to 6 it is 6 forward against 2 backward, giving 7, 6.
-		int clockwiseTravel =  (m_from < currentInt) ? m_from + (8 - currentInt) : m_from - currentInt;
-		int counterTravel =  (m_from > currentInt) ? 8 - m_from + currentInt : currentInt - m_from;
+		int clockwiseTravel =  (targetIndex < currentIndex) ? targetIndex + (waypoints.Length - currentIndex) : targetIndex - currentIndex;
+		int counterTravel =  (targetIndex > currentIndex) ? waypoints.Length - targetIndex + currentIndex : currentIndex - targetIndex;
 		int shortestTravel =  (counterTravel < clockwiseTravel) ? counterTravel : clockwiseTravel;
-		int counterClockiseVal = (counterTravel < clockwiseTravel) ? -1 : 1;
+		int direction = (counterTravel < clockwiseTravel) ? -1 : 1;
 		if (shortestTravel == 0)
 			return null;
 		// The path holds every point after the start and ends on the target.
 		Vector3[] returnPath = new Vector3[shortestTravel];
 		for(int i = 0; i < shortestTravel; ++i)
 		{
-			currentInt += counterClockiseVal;
-			if(currentInt == waypoints.Length)
-				currentInt = 0;
-			if(currentInt < 0)
-				currentInt = waypoints.Length - 1;
-			returnPath[i] = waypoints[currentInt];
+			currentIndex += direction;
+			if(currentIndex == waypoints.Length)
+				currentIndex = 0;
+			if(currentIndex < 0)
+				currentIndex = waypoints.Length - 1;
+			returnPath[i] = waypoints[currentIndex];
 		}
 		return returnPath;
 	}
