@@ -28,7 +28,7 @@ public class DraggableTileMove : MonoBehaviour
 	private float m_velocityScaleTarget;
 	private float m_amplitudeAngle;
 	private Vector3 [] path;
-	private Vector3 pathPositon;
+	private Vector3 pathPosition;
 	
 	private Vector3 m_offset;
 	private Vector3 m_lastPosition;
@@ -89,8 +89,8 @@ public class DraggableTileMove : MonoBehaviour
 		if(m_originalOrientation == Orientation.North || m_originalOrientation == Orientation.West)
 		{
 			// Main tiles start with the partner at the E orbit point, 2.75 to the right.
-			pathPositon = new Vector3(2.75f, 0, 0);
-			tweenPathGuide.transform.localPosition = pathPositon;
+			pathPosition = new Vector3(2.75f, 0, 0);
+			tweenPathGuide.transform.localPosition = pathPosition;
 		}
 	}
 
@@ -136,14 +136,14 @@ public class DraggableTileMove : MonoBehaviour
 		dragBuddy.transform.localScale = Vector3.one * buddy_modifier * (2.6f + m_velocityScale) + amplitudeVector;
 		// Distance tweening.
 
-		pathPositon = tweenPathGuide.transform.localPosition;
+		pathPosition = tweenPathGuide.transform.localPosition;
 
 		// The partner aims at the leading tile plus the guide's local offset. It closes a third of
 		// the remaining gap each frame and shares the leader's z.
-		dragBuddyTile.targetPosition = transform.position + pathPositon;
-		Vector3 buddTarget = dragBuddyTile.transform.position + (dragBuddyTile.targetPosition - dragBuddyTile.transform.position) / 3.0f;
-		buddTarget.z = (transform.position.z);
-		dragBuddyTile.transform.position = buddTarget;
+		dragBuddyTile.targetPosition = transform.position + pathPosition;
+		Vector3 buddyTarget = dragBuddyTile.transform.position + (dragBuddyTile.targetPosition - dragBuddyTile.transform.position) / 3.0f;
+		buddyTarget.z = (transform.position.z);
+		dragBuddyTile.transform.position = buddyTarget;
 	}
 
 	public void InitStateMachine ()
@@ -165,24 +165,24 @@ public class DraggableTileMove : MonoBehaviour
 		{
 			case eBuddyState.North:
 				path = ShortestPath(Orientation.South);
-				TravelshortestPath();
+				TravelShortestPath();
 				break;
 			case eBuddyState.East:
 				path = ShortestPath(Orientation.West);
-				TravelshortestPath();
+				TravelShortestPath();
 				break;
 			case eBuddyState.South:
 				path = ShortestPath(Orientation.North);
-				TravelshortestPath();
+				TravelShortestPath();
 				break;
 			case eBuddyState.West:
 				path = ShortestPath(Orientation.East);
-				TravelshortestPath();
+				TravelShortestPath();
 				break;
 		}
 	}
 
-	private void TravelshortestPath()
+	private void TravelShortestPath()
 	{
 		// A null path means the guide already sits on the target point, so no tween starts.
 		if(path != null)
@@ -265,12 +265,12 @@ public class DraggableTileMove : MonoBehaviour
 		}
 	}
 
-	private StaticTile ScanForEmptyStaticeNear ()
+	private StaticTile ScanForEmptyStaticNear ()
 	{
 		StaticTile hitTile = null;
 		// Only empty cells count, measured in the tile's own z plane so depth is ignored, and only
 		// within 2.95 units. all_static_tiles must be filled before any drag.
-		float count = 2.95f;
+		float maxDistance = 2.95f;
 		float minDistance = float.MaxValue;
 		Vector3 checkPoint;
 		
@@ -287,7 +287,7 @@ public class DraggableTileMove : MonoBehaviour
 				minDistance = dist;
 			}
 		}
-		if(minDistance <= count)
+		if(minDistance <= maxDistance)
 			return hitTile;
 		return null;
 	}
@@ -397,8 +397,8 @@ public class DraggableTileMove : MonoBehaviour
 
 		if(m_originalOrientation == Orientation.North || m_originalOrientation == Orientation.West)
 		{
-			pathPositon = new Vector3(2.75f, 0, 0);
-			tweenPathGuide.transform.localPosition = pathPositon;
+			pathPosition = new Vector3(2.75f, 0, 0);
+			tweenPathGuide.transform.localPosition = pathPosition;
 		}
 		m_tile.label.gameObject.SetActive (true);
 		dragBuddyTile.label.gameObject.SetActive (true);
@@ -464,19 +464,19 @@ public class DraggableTileMove : MonoBehaviour
 	{
 		if (null != BoardManager.tile_under_dragged)
 		{
-			Color tempOriginal = BoardManager.tile_under_dragged.background.color;
-			tempOriginal.a = BoardManager.Instance.normal_alpha;
-			BoardManager.tile_under_dragged.background.color = tempOriginal;
+			Color normalColor = BoardManager.tile_under_dragged.background.color;
+			normalColor.a = BoardManager.Instance.normal_alpha;
+			BoardManager.tile_under_dragged.background.color = normalColor;
 			BoardManager.tile_under_dragged = null;
 		}
 	}
 
-	public void SetBuddyOrientation(StaticTile m_hitTile)
+	public void SetBuddyOrientation(StaticTile hitTile)
 	{
 		// East and West cells give the tile the cell's facing, while North and South cells give it
 		// the opposite one. Nothing changes unless the facing differs, so the sound plays once per
 		// change.
-		switch (m_hitTile.orientation)
+		switch (hitTile.orientation)
 		{
 			case Orientation.West:
 				if (orientation != Orientation.West)
@@ -517,7 +517,7 @@ public class DraggableTileMove : MonoBehaviour
 			default:
 				// For any other facing, the target is dropped when the cell is not draggable or
 				// the tile is.
-				if (!m_hitTile.draggable || m_tile.draggable)
+				if (!hitTile.draggable || m_tile.draggable)
 				{
 					m_isOverTarget = false;
 					this.m_hitTile = null;
@@ -531,7 +531,7 @@ public class DraggableTileMove : MonoBehaviour
 		// release.
 		m_isOverTarget = false;
 		
-		StaticTile hitTile = ScanForEmptyStaticeNear();
+		StaticTile hitTile = ScanForEmptyStaticNear();
 		// Clearing resets tile_under_dragged to null, so the check below always passes and the
 		// highlight is reapplied every frame.
 		ClearPreviousDraggedOverTile();
