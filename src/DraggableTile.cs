@@ -167,7 +167,7 @@ public class DraggableTile : Letter
 		state.SetState(State.unused);
 	}
 
-	private StaticTile ScanForEmptyStaticeNear()
+	private StaticTile ScanForStaticNear()
 	{
 		StaticTile hitTile = null;
 		StaticTile[] staticTiles = FindObjectsOfType<StaticTile>();

@@ -248,13 +248,13 @@ public class TileMan : Character
 		StopWalking();
 	}
 
-	public void DoWalk(eTMWalksOrClap walk, bool run = false, bool force = false, string value = "WalkNormal")
+	public void DoWalk(eTMWalksOrClap walk, bool run = false, bool force = false, string forced_state = "WalkNormal")
 	{
 		ResetAnimator();
 		walking = true;
 		this.run = run;
 		// The forced state name is passed on only when force is true.
-		StartCoroutine(SetAnimation(eTMStateMachines.Walking.ToString(), (int)walk, false, force ? value : string.Empty));
+		StartCoroutine(SetAnimation(eTMStateMachines.Walking.ToString(), (int)walk, false, force ? forced_state : string.Empty));
 	}
 
 	public void StopWalking()

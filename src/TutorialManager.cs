@@ -427,7 +427,7 @@ public class TutorialManager : MonoBehaviour
 
 	void OnEnable()
 	{
-		follow_co = StartCoroutine(_followAround2());
+		follow_co = StartCoroutine(_followSelectedTile());
 	}
 	void OnDisable()
 	{
@@ -438,7 +438,7 @@ public class TutorialManager : MonoBehaviour
 		}
 	}
 
-	IEnumerator _followAround2()
+	IEnumerator _followSelectedTile()
 	{
 		Vector3 cam_space = Vector3.zero;
 
