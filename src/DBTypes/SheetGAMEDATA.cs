@@ -27,10 +27,10 @@ namespace DBTypes {
 		{
 			UnityEngine.Debug.Log("Load Sheet \"GAMEDATA\"");
 			var holder = new UnityEngine.GameObject("UnityReload");
-			DB_load.Load(holder, 2, "GAMEDATA", iCaroutineLoad(holder,(System.Environment.GetEnvironmentVariable("SHEET_PROXY_URL") ?? "http://www.sheetproxy.example")+"/proxy.php?url=https%3a%2f%2fspreadsheets.google.com%2ffeeds%2fcells%2fSPREADSHEET_ID%2fod4%2fpublic%2fbasic%3falt%3djson-in-script",onCallLoaded));
+			DB_load.Load(holder, 2, "GAMEDATA", CoroutineLoad(holder,(System.Environment.GetEnvironmentVariable("SHEET_PROXY_URL") ?? "http://www.sheetproxy.example")+"/proxy.php?url=https%3a%2f%2fspreadsheets.google.com%2ffeeds%2fcells%2fSPREADSHEET_ID%2fod4%2fpublic%2fbasic%3falt%3djson-in-script",onCallLoaded));
 		}
 
-		System.Collections.IEnumerator iCaroutineLoad(UnityEngine.GameObject holder, string url, System.Action onCallLoaded)
+		System.Collections.IEnumerator CoroutineLoad(UnityEngine.GameObject holder, string url, System.Action onCallLoaded)
 		{
 			return SheetFeed.Load<GAMEDATA>(holder, url, rows => _rows = rows, onCallLoaded);
 		}

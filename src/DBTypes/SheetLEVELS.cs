@@ -1052,7 +1052,7 @@ namespace DBTypes {
 
 		/// <summary>
 		/// Reload only starts the load and returns before any data arrives. onCallLoaded goes into
-		/// iCaroutineLoad instead of being invoked here. Code that reads levels straight after
+		/// CoroutineLoad instead of being invoked here. Code that reads levels straight after
 		/// Reload still sees whatever _rows held before.
 		/// </summary>
 		public void Reload(System.Action onCallLoaded)
@@ -1066,10 +1066,10 @@ namespace DBTypes {
 			// therefore stay inside the single url parameter of the proxy, instead of being read
 			// as part of the proxy's own query string. The 0 and "LEVELS" are passed through
 			// unchanged to DB_load.Load.
-			DB_load.Load(holder, 0, "LEVELS", iCaroutineLoad(holder,(System.Environment.GetEnvironmentVariable("SHEET_PROXY_URL") ?? "http://www.sheetproxy.example")+"/proxy.php?url=https%3a%2f%2fspreadsheets.google.com%2ffeeds%2fcells%2fSPREADSHEET_ID%2fod6%2fpublic%2fbasic%3falt%3djson-in-script",onCallLoaded));
+			DB_load.Load(holder, 0, "LEVELS", CoroutineLoad(holder,(System.Environment.GetEnvironmentVariable("SHEET_PROXY_URL") ?? "http://www.sheetproxy.example")+"/proxy.php?url=https%3a%2f%2fspreadsheets.google.com%2ffeeds%2fcells%2fSPREADSHEET_ID%2fod6%2fpublic%2fbasic%3falt%3djson-in-script",onCallLoaded));
 		}
 
-		System.Collections.IEnumerator iCaroutineLoad(UnityEngine.GameObject holder, string url, System.Action onCallLoaded)
+		System.Collections.IEnumerator CoroutineLoad(UnityEngine.GameObject holder, string url, System.Action onCallLoaded)
 		{
 			return SheetFeed.Load<LEVELS>(holder, url, rows => _rows = rows, onCallLoaded);
 		}
