@@ -58,7 +58,7 @@ public class LevelButtonSpawner : MonoBehaviour
 		nodePositions = new Vector3[DB.LEVELS.Length];
 		for (int i = 0; i < DB.LEVELS.Length; i++)
 		{	
-			nodePositions[i] = new Vector3 ( SetXPosition(i), SetYPosition(i), 5f );
+			nodePositions[i] = new Vector3 ( GetXPosition(i), GetYPosition(i), 5f );
 		}
 	}
     //==================================================================================================================
@@ -89,21 +89,19 @@ public class LevelButtonSpawner : MonoBehaviour
 		LevelSelectManager.Instance.ShowSettingsButton( true );
 	}
     //==================================================================================================================
-    public float SetXPosition(int buttonNumber)
+    public float GetXPosition(int buttonNumber)
 	{
 		return starting_position + ( buttonNumber * button_spacing );
 	}
     //==================================================================================================================
-    public float SetYPosition(int buttonNumber)
+    public float GetYPosition(int buttonNumber)
 	{
 		// Y follows a sine of the level index scaled by twice the upper/lower gap, with a slower
 		// second sine adding up to 25% variation so the path is not regular.
 		float	Diff = (upper_y - lower_y)*2f;
 
 		float Variation = Mathf.Sin( buttonNumber * button_spacing * 0.7f) * 0.25f;
-		float babyway = Mathf.Sin( buttonNumber * button_spacing ) * Diff * (1f + Variation );
-
-		return babyway;
+		return Mathf.Sin( buttonNumber * button_spacing ) * Diff * (1f + Variation );
 	}
     //==================================================================================================================
     public void CenterScreenOn( int level_number )
@@ -207,16 +205,16 @@ public class LevelButtonSpawner : MonoBehaviour
 		// The scroll distance divided by spacing gives the level index, e.g. 580 / 145 gives level
 		// 4.
 		int expected_level = (int)Mathf.Abs(ButtonsCenter) / (int)button_spacing;
-		int currentListPositio = -1;
+		int currentListPosition = -1;
 		for( int i = 0; i < pool.Count; i++ )
 		{
 			if( pool[i].level_number == expected_level )
 			{
-				currentListPositio = i;
+				currentListPosition = i;
 				break;
 			}
 		}
-		if ( currentListPositio >= 0 && currentListPositio == max_nodes / 2 )
+		if ( currentListPosition >= 0 && currentListPosition == max_nodes / 2 )
 		{
 			return;
 		}
