@@ -198,7 +198,7 @@ public class LevelDragRegion : MonoBehaviour
 		if (target.x < min_x || target.x > max_x)
 		{
 			velocity = 0f;
-			target.x = (target.x < min_x) ? min_x : 0f;
+			target.x = (target.x < min_x) ? min_x : max_x;
 		}
 
 		if( float.IsNaN( target.x ) )
