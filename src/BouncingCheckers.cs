@@ -8,13 +8,13 @@ using UnityEngine;
 public class BouncingCheckers : MonoBehaviour {
     float rate;
     bool active = false;
-    Vector3 pos;
+    Vector3 scale;
 
     public Vector3 new_scale() {
         // |sin| rises twice per π, so the pulse repeats about every 45 frames at a step of 0.07.
-        pos = Vector3.one * (1f + (0.2f) * Mathf.Abs(Mathf.Sin(rate)));
+        scale = Vector3.one * (1f + (0.2f) * Mathf.Abs(Mathf.Sin(rate)));
         rate += 0.07f;
-        return pos;
+        return scale;
     }
 
     public void Start() {
