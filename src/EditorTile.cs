@@ -94,8 +94,7 @@ public class EditorTile : Letter, IPointerClickHandler {
 	}
 
 	public bool CanDrag () {
-		bool blank = true;
-		return blank;
+		return true;
 	}
 
 	public void TogglePlayerView (bool player_view) {

@@ -22,7 +22,7 @@ public class LoadingLetter : MonoBehaviour
 
     public void ShowCombo()
     {
-        angle = (startAngle * 1);
+        angle = startAngle;
         isActive = true;
         // Started by name so StopCombo can stop it by the same string.
         StartCoroutine("HandleUpdate");
