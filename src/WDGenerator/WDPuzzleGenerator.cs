@@ -143,20 +143,20 @@ namespace WDGenerator
 				}
 			}
 		
-			CSize _r = new CSize(0, 0);
+			CSize size = new CSize(0, 0);
 
 			// nothing found..
 			if (Top == m_Height || Left == m_Width)
 			{
-				_r.SetSize( 0, 0 );
+				size.SetSize( 0, 0 );
 				pStartCell.SetPoint( 0, 0 );
 			}
 			else
 			{
-				_r.SetSize((Right - Left) + 1, (Bottom - Top) + 1);
+				size.SetSize((Right - Left) + 1, (Bottom - Top) + 1);
 				pStartCell.SetPoint( Left, Top );
 			}
-			return _r;
+			return size;
 		}
 
 
@@ -183,7 +183,7 @@ namespace WDGenerator
 					Rect Square = new Rect(X+GridXCount*SQUARE_SIZE, Y+GridYCount*SQUARE_SIZE, SQUARE_SIZE, SQUARE_SIZE );
 					Square.xMax -= 1;
 					Square.yMax -= 1;
-					GUI.Box( Square, ((char)(m_BestPuzzle[row,col].m_Letter)).ToString());
+					GUI.Box( Square, m_BestPuzzle[row,col].m_Letter.ToString());
 				}
 			}
 		}
@@ -316,22 +316,22 @@ namespace WDGenerator
 		/// </summary>
 		bool	SimplePlaceWord(byte col, byte row, _Direction Direction, string Word)
 		{
-			int lastX = ((Direction == _Direction.HORIZONTAL) ? 1 : 0);
-			int lastY = ((Direction == _Direction.VERTICAL) ? 1 : 0);
+			int stepX = ((Direction == _Direction.HORIZONTAL) ? 1 : 0);
+			int stepY = ((Direction == _Direction.VERTICAL) ? 1 : 0);
 			
 			// The word must end on the last usable row or column at the latest, so the cell after it
 			// still lies inside the border.
-			if ((col + (lastX * (Word.Length - 1)) > m_LastCol) || (row + (lastY * (Word.Length - 1)) > m_LastRow))
+			if ((col + (stepX * (Word.Length - 1)) > m_LastCol) || (row + (stepY * (Word.Length - 1)) > m_LastRow))
 				return false;
 			
-			m_Puzzle[row - lastY, col - lastX].m_bKeepClear = true;
+			m_Puzzle[row - stepY, col - stepX].m_bKeepClear = true;
 			
 			foreach( char letter in Word )
 			{
 				m_Puzzle[row, col].SetLetter(letter, Direction);
 				
-				col += (byte)lastX;
-				row += (byte)lastY;
+				col += (byte)stepX;
+				row += (byte)stepY;
 				
 				if( (col > m_LastCol) || (row > m_LastRow) ) 
 				{
@@ -342,8 +342,7 @@ namespace WDGenerator
 			m_Puzzle[row, col].m_bKeepClear = true;
 			// The recorded start is worked back from the cursor, which sits one past the last
 			// letter after the loop.
-			Word DefaultWord = new Word( Word, col - ((Direction == _Direction.HORIZONTAL) ? Word.Length : 0 ), row - ((Direction == _Direction.VERTICAL) ? Word.Length : 0 ), (Word.Placement)((Direction == _Direction.HORIZONTAL) ? 1 : 0));
-            m_TempUsedWordsList.Add(DefaultWord);
+            m_TempUsedWordsList.Add(new Word( Word, col - ((Direction == _Direction.HORIZONTAL) ? Word.Length : 0 ), row - ((Direction == _Direction.VERTICAL) ? Word.Length : 0 ), (Word.Placement)((Direction == _Direction.HORIZONTAL) ? 1 : 0)));
 			return true;
 		}
 		
@@ -354,29 +353,29 @@ namespace WDGenerator
 		/// </summary>
 		bool	PlaceWord(int x, int y, _Direction Direction, string Word, int PositionInList)
 		{
-			int lastX = (Direction == _Direction.HORIZONTAL) ? 1 : 0;
-			int lastY = (Direction == _Direction.HORIZONTAL) ? 0 : 1;
+			int stepX = (Direction == _Direction.HORIZONTAL) ? 1 : 0;
+			int stepY = (Direction == _Direction.HORIZONTAL) ? 0 : 1;
 
-			if (((y - lastY) < 0) || ((x - lastX) < 0))
+			if (((y - stepY) < 0) || ((x - stepX) < 0))
 				return false;
 
-			if (m_Puzzle[y - lastY, x - lastX].m_Letter != 0)
+			if (m_Puzzle[y - stepY, x - stepX].m_Letter != 0)
 			{
 				return false;
 			}
 		
-			int XEnd = x + (lastX*(Word.Length-1)), 
-				YEnd = y + (lastY*(Word.Length-1));
+			int XEnd = x + (stepX*(Word.Length-1)), 
+				YEnd = y + (stepY*(Word.Length-1));
 
 			if ((XEnd > m_LastCol) || (YEnd > m_LastRow))
 				return false;
 
-			if (m_Puzzle[YEnd + lastY, XEnd + lastX].m_Letter != 0)
+			if (m_Puzzle[YEnd + stepY, XEnd + stepX].m_Letter != 0)
 			{
 				return false;
 			}
 		
-			int		HasOverlaps = 0;
+			int		OverlapScore = 0;
 
 			bool	Link = false;
 			int		X = x, 
@@ -396,11 +395,11 @@ namespace WDGenerator
 					{
 						Link = true;
 						// Each shared letter adds 75, so more crossings rank a layout higher.
-						HasOverlaps += m_OverlapScore;
+						OverlapScore += m_OverlapScore;
 					}
 				}
-				X += lastX;
-				Y += lastY;
+				X += stepX;
+				Y += stepY;
 			}
 			
 			if (Link == false)
@@ -415,13 +414,13 @@ namespace WDGenerator
 					(CheckCrossingString(X, Y, Direction, ch, PositionInList) == false))
 					return false;
 
-				X += lastX;
-				Y += lastY;
+				X += stepX;
+				Y += stepY;
 			}
 
 			// place it
 			SimplePlaceWord((byte)x, (byte)y, Direction, Word);
-			m_CurrentScore += HasOverlaps;
+			m_CurrentScore += OverlapScore;
 			return true;
 		}
 
@@ -457,17 +456,17 @@ namespace WDGenerator
 			// reverse direction ...
 			Direction = (Direction == _Direction.HORIZONTAL) ? _Direction.VERTICAL : _Direction.HORIZONTAL;
 			
-			int lastX = (Direction == _Direction.HORIZONTAL) ? 1 : 0;
-			int lastY = (Direction == _Direction.HORIZONTAL) ? 0 : 1;
+			int stepX = (Direction == _Direction.HORIZONTAL) ? 1 : 0;
+			int stepY = (Direction == _Direction.HORIZONTAL) ? 0 : 1;
 
-			if ((m_Puzzle[y - lastY, x - lastX].m_Letter == 0) && (m_Puzzle[y + lastY, x + lastX].m_Letter == 0))
+			if ((m_Puzzle[y - stepY, x - stepX].m_Letter == 0) && (m_Puzzle[y + stepY, x + stepX].m_Letter == 0))
 				return true;
 		
 			int XBegin = x, YBegin = y;
-			while ( m_Puzzle[YBegin - lastY, XBegin - lastX].m_Letter != 0) 
+			while ( m_Puzzle[YBegin - stepY, XBegin - stepX].m_Letter != 0) 
 			{
-				XBegin -= lastX;
-				YBegin -= lastY;
+				XBegin -= stepX;
+				YBegin -= stepY;
 			}
 
 			string str = string.Empty;
@@ -484,8 +483,8 @@ namespace WDGenerator
 					
 					str+=m_Puzzle[YBegin, XBegin].m_Letter;
 				}
-				XBegin += lastX;
-				YBegin += lastY;
+				XBegin += stepX;
+				YBegin += stepY;
 			}
 		
 			if( str.Length <= 1 ) 
