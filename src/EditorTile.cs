@@ -145,7 +145,7 @@ public class EditorTile : Letter, IPointerClickHandler {
 	public void CreateSettignsTile () {
 		// Guards against spawning a second panel when one is already open.
 		if (null == settings) {
-			settings = (EditorTileSettings)Instantiate(editor_tile_settings_prefab);
+			settings = Instantiate(editor_tile_settings_prefab);
 			settings.SpawnInstance(this);
 		}
 	}
