@@ -232,7 +232,7 @@ public class BoardManager : BoardData
 
 		DraggableTileMove.all_static_tiles = new List<StaticTile>();
 
-		var all_static_tiles = FindObjectsOfType<StaticTile>() as StaticTile[];
+		var all_static_tiles = FindObjectsOfType<StaticTile>();
 		foreach(StaticTile t in all_static_tiles)
 		{
 			if(t.draggable)
@@ -706,7 +706,7 @@ public class BoardManager : BoardData
 		float min = 0;
 		float max = 0;
 		
-		StaticTile[] statics = GameObject.FindObjectsOfType<StaticTile>() as StaticTile[];
+		StaticTile[] statics = GameObject.FindObjectsOfType<StaticTile>();
 		
 		foreach(StaticTile tile in statics)
 		{
@@ -734,7 +734,7 @@ public class BoardManager : BoardData
 		byte.TryParse(info[0], out l);
 		bool fill = info[5] == "1";
 
-		StaticTile tile = GameObject.Instantiate(static_tile_prefab) as StaticTile;
+		StaticTile tile = GameObject.Instantiate(static_tile_prefab);
 		tile.SplitResult(raw_data);
 		tile.transform.position = new Vector3(
 			m_startx+(m_offsetx*w),
@@ -804,8 +804,7 @@ public class BoardManager : BoardData
 		
 		foreach(string[] details in filtered)
 		{
-			int parseOrientation = int.Parse(details[4]);
-			Orientation orientation = (Orientation) parseOrientation;
+			Orientation orientation = (Orientation) int.Parse(details[4]);
 			
 			// Only North and West cells start a pair; their South and East partners would make
 			// each pair twice.
@@ -849,7 +848,7 @@ public class BoardManager : BoardData
 			}
 			
 			bool vertical = orientation == Orientation.North; 
-			Vector2 buddy_coordinate = new Vector2((float)w+(!vertical?1:0), (float)(h+(vertical?1:0)));
+			Vector2 buddy_coordinate = new Vector2(w+(!vertical?1:0), h+(vertical?1:0));
 			StaticTile main = staticTileDictionary[new Vector2(w,h)];
 			StaticTile buddy = staticTileDictionary[buddy_coordinate];
 			
@@ -935,8 +934,8 @@ public class BoardManager : BoardData
 		float start_x = m_placementStartx + m_placementOffsetx*col_pos;
 		float start_y = m_placementStarty + m_placementOffsety*row_pos; 		
 		
-		DraggableTile main = GameObject.Instantiate(draggable_tile_prefab) as DraggableTile;
-		DraggableTile buddy = GameObject.Instantiate(draggable_tile_prefab) as DraggableTile;		
+		DraggableTile main = GameObject.Instantiate(draggable_tile_prefab);
+		DraggableTile buddy = GameObject.Instantiate(draggable_tile_prefab);		
 		main.SpawnInstance(Orientation.West, a_letter1, start_x, start_y, col, row, main_blanked, starting);
 		buddy.SpawnInstance(Orientation.East, a_letter2, start_x+2.75f, start_y, bud_col, bud_row, buddy_blanked, starting);		
 		
@@ -1031,8 +1030,7 @@ public class BoardManager : BoardData
 			// are dropped before the win check.
 			if(words_containing_tiles.Count > 0)
 			{			
-				int count = words_containing_tiles.Count;
-				for(int i = count-1; i >= 0; i--)
+				for(int i = words_containing_tiles.Count-1; i >= 0; i--)
 				{
 					if(HasActiveCounters(words_containing_tiles[i]))
 					{
@@ -1454,8 +1452,7 @@ public class BoardManager : BoardData
 			int clip_index = -1;
 			for(int i = 0; i < a_tileGameObjects.Count; i++)
 			{
-				var tile_obj = a_tileGameObjects[i];
-				StaticTile tile = tile_obj.GetComponent<StaticTile>();
+				StaticTile tile = a_tileGameObjects[i].GetComponent<StaticTile>();
 				if(null != tile)
 				{
 					Vector3 pos = tile.transform.position+new Vector3(0,0,-1);
@@ -1482,8 +1479,7 @@ public class BoardManager : BoardData
 		{
 			for(int i = 0; i < a_tileGameObjects.Count; i++)
 			{
-				int index = i;
-				TweenTilt(a_tileGameObjects[index].gameObject, 0);
+				TweenTilt(a_tileGameObjects[i].gameObject, 0);
 			}
 		}
 
@@ -1529,9 +1525,7 @@ public class BoardManager : BoardData
 	
 	void CheckForLevelComplete()
 	{
-		bool won = AllWordsComplete;
-
-		if(won) 
+		if(AllWordsComplete) 
 		{
 			game_state = eGameState.Won;
 			multiplier_update_value = 0;
@@ -1549,7 +1543,7 @@ public class BoardManager : BoardData
 	void ShowVictoryAnimation()
 	{
 		StaticTile random = null;
-		StaticTile[] tiles = GameObject.FindObjectsOfType<StaticTile>() as StaticTile[];
+		StaticTile[] tiles = GameObject.FindObjectsOfType<StaticTile>();
 		
 		int sparkleNumber = tiles.Length / 2;
 		uint timeout = 0;

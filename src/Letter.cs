@@ -39,8 +39,7 @@ public class Letter : MonoBehaviour
 		get
 		{
 			letter = char.ToUpper(letter.ToString()[0]);
-			string concatValue = string.Format("{0}|{1}|{2}|{3}|{4}|{5}|{6}", target_row, target_col, letter, count, orientationvalue, draggable? 1 : 0, blanked? 1 : 0);
-			return concatValue;
+			return string.Format("{0}|{1}|{2}|{3}|{4}|{5}|{6}", target_row, target_col, letter, count, orientationvalue, draggable? 1 : 0, blanked? 1 : 0);
 		}
 	}
 

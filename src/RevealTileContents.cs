@@ -31,10 +31,9 @@ public class RevealTileContents : MonoBehaviour {
     public void UpdateTileCount(bool update = true) {
         // This returns early when the animator already holds the tile's count, so an unchanged
         // count never replays a flip.
-        int count = anim.GetInteger("Count");
-        if (count == tile.count)
+        if (anim.GetInteger("Count") == tile.count)
             return;
-        anim.SetInteger("Count", (int)tile.count);
+        anim.SetInteger("Count", tile.count);
         if (update) {
             // A count of exactly 1 uses the white-to-black flip, and any other positive count uses
             // the black flip.

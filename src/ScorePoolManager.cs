@@ -25,7 +25,7 @@ public class ScorePoolManager : MonoBehaviour {
     void Start() {
         scores = new List<LetterScoring>();
         for (int i = 0; i < spawn_count; i++) {
-            LetterScoring newScore = GameObject.Instantiate(score_prefab, this.transform.position, Quaternion.identity) as LetterScoring;
+            LetterScoring newScore = GameObject.Instantiate(score_prefab, this.transform.position, Quaternion.identity);
             newScore.transform.SetParent(transform, false);
             scores.Add(newScore);
         }
@@ -40,7 +40,7 @@ public class ScorePoolManager : MonoBehaviour {
             temp.SpawnInstance(score, location);
         } else {
             Debug.LogError("Not enough scores spawned by the spawn manager!");
-            LetterScoring newScore = GameObject.Instantiate(score_prefab, this.transform.position, Quaternion.identity) as LetterScoring;
+            LetterScoring newScore = GameObject.Instantiate(score_prefab, this.transform.position, Quaternion.identity);
             newScore.transform.SetParent(transform, false);
             scores.Add(newScore);
             spawned++;
