@@ -70,7 +70,7 @@ public class BoardManager : BoardData
 	[HideInInspector] public int multiplier = 0;
 	[HideInInspector] public int draggableTileNumber = 0;
 	private int reversed_tile_count = 0;
-	private int m_placementSpacing = 0;
+	private int m_placementIndex = 0;
 	private int multiplier_update_value = 0;
 
 	public Combo combo;
@@ -221,7 +221,7 @@ public class BoardManager : BoardData
 		scores_to_show = new Dictionary<Vector3, int>();
 		staticTileDictionary = new Dictionary<Vector2, StaticTile>();
 		draggableTileList = new List<DraggableTile>();
-		m_placementSpacing = 0;
+		m_placementIndex = 0;
 		opening_draggable_tiles = 0;
 		reversed_tile_count = 0;
 
@@ -316,7 +316,7 @@ public class BoardManager : BoardData
 
 		GetLevelData();
 		CreateStaticTiles();
-		yield return StartCoroutine(eCreateDraggableTiles());
+		yield return StartCoroutine(CreateDraggableTiles());
 		CreateDraggableRegion();
 
 		game_state = eGameState.Playing;
@@ -588,33 +588,33 @@ public class BoardManager : BoardData
 	
 	public void CreateStaticTiles()
 	{
-		int width = 0, height = 0;
+		int rows = 0, cols = 0;
 
 		string[] letters = level_data.Layouts[layout].Split(";"[0]);
 		
 		foreach(string details in letters)
 		{
 			string[] info = details.Split("|"[0]);
-			int l = int.Parse(info[0]);
-			if(l > width)width = l;
+			int row = int.Parse(info[0]);
+			if(row > rows)rows = row;
 			
-			int w = int.Parse(info[1]);
-			if(w > height)height = w;
+			int col = int.Parse(info[1]);
+			if(col > cols)cols = col;
 		}
 		
-		height++;
-		width++;
+		cols++;
+		rows++;
 		
-		// This centers the grid in a layout ten cells wide, with a half-cell shift when the width
-		// is odd. For a width of 7, center is 1, so starty is 21.5 minus 2.75 minus 1.375, which
+		// This centers the grid in a layout ten cells tall, with a half-cell shift when the row
+		// count is odd. For 7 rows, center is 1, so starty is 21.5 minus 2.75 minus 1.375, which
 		// gives 17.375.
-		bool is_odd_width = ((width % 2) != 0);		
-		int center = (10 - width) / 2;		
+		bool is_odd_rows = ((rows % 2) != 0);		
+		int center = (10 - rows) / 2;		
 		
-		// This centers the columns around x 0. For a height of 5, startx is 2.75 times 4 times
+		// This centers the columns around x 0. For 5 columns, startx is 2.75 times 4 times
 		// -0.5, which is -5.5.
-		m_startx = m_offsetx * (height - 1) * -0.5f;			
-		m_starty = 21.5f - center*m_offsety - (is_odd_width ? m_offsety/2 : 0);
+		m_startx = m_offsetx * (cols - 1) * -0.5f;			
+		m_starty = 21.5f - center*m_offsety - (is_odd_rows ? m_offsety/2 : 0);
 		
 		foreach(string details in letters)
 		{
@@ -647,16 +647,16 @@ public class BoardManager : BoardData
 			}
 		}
 					
-		StartCoroutine(RevealTiles(width, height));
+		StartCoroutine(RevealTiles(rows, cols));
 	}
 	
-	IEnumerator RevealTiles(int width, int height)
+	IEnumerator RevealTiles(int rows, int cols)
 	{
 		var timed_spawn = new List<List<StaticTile>>();
 		StaticTile tile = null;
 		Vector2 key = new Vector2(0, 0);
 
-		int max = (width > height) ? width : height;
+		int max = (rows > cols) ? rows : cols;
 
 		max *= 2;
 
@@ -750,7 +750,7 @@ public class BoardManager : BoardData
 		allTiles.Add(tile.gameObject);
 	}
 
-	public IEnumerator eCreateDraggableTiles()
+	public IEnumerator CreateDraggableTiles()
 	{
 		byte width = 0, height = 0;
 		byte w, h = 0;
@@ -797,9 +797,9 @@ public class BoardManager : BoardData
 		// Shuffle for randomness
 		for(int ticks = filtered.Count; ticks > 0; ticks--)
 		{
-			var temp = filtered[UnityEngine.Random.Range(0, filtered.Count)];			
-			filtered.Remove(temp);
-			filtered.Add(temp);
+			var picked = filtered[UnityEngine.Random.Range(0, filtered.Count)];			
+			filtered.Remove(picked);
+			filtered.Add(picked);
 		}
 		
 		foreach(string[] details in filtered)
@@ -879,10 +879,10 @@ public class BoardManager : BoardData
 			yield return new WaitForSeconds(0.075f);
 		}
 
-		StartCoroutine(ScanforAllTilesOpen());
+		StartCoroutine(ScanForAllTilesOpen());
 	}
 
-	IEnumerator ScanforAllTilesOpen()
+	IEnumerator ScanForAllTilesOpen()
 	{
 		while(opening_draggable_tiles > 0)
 		{
@@ -908,13 +908,13 @@ public class BoardManager : BoardData
 		
 		if(reverse) 
 		{ 
-			char temp  = a_letter1; 
+			char temp_letter  = a_letter1; 
 			a_letter1 = a_letter2; 
-			a_letter2 = temp; 
+			a_letter2 = temp_letter; 
 			
-			bool temp2 = main_blanked; 
+			bool temp_blanked = main_blanked; 
 			main_blanked = buddy_blanked;
-			buddy_blanked = temp2;
+			buddy_blanked = temp_blanked;
 
 			reversed_tile_count++;
 		}
@@ -927,8 +927,8 @@ public class BoardManager : BoardData
 		
 		// The pair index sets the slot, filling rows 0 to 3 of a column before moving to the next
 		// column.
-		int col_pos = m_placementSpacing/4;
-		int row_pos = m_placementSpacing % 4;
+		int col_pos = m_placementIndex/4;
+		int row_pos = m_placementIndex % 4;
 		bool starting = (row_pos == 0);
 		
 		float start_x = m_placementStartx + m_placementOffsetx*col_pos;
@@ -949,7 +949,7 @@ public class BoardManager : BoardData
 		
 		main.reversed = buddy.reversed = reverse;
 		
-		m_placementSpacing++;
+		m_placementIndex++;
 
 		main.transform.SetParent(draggable_parent);
 		buddy.transform.SetParent(draggable_parent);

@@ -35,9 +35,9 @@ public class ScorePoolManager : MonoBehaviour {
         if (scores.Count > 0) {
             // Objects are taken from the front and returned to the back, so they are reused oldest
             // first.
-            LetterScoring temp = scores[0];
+            LetterScoring pooled = scores[0];
             scores.RemoveAt(0);
-            temp.SpawnInstance(score, location);
+            pooled.SpawnInstance(score, location);
         } else {
             Debug.LogError("Not enough scores spawned by the spawn manager!");
             LetterScoring newScore = GameObject.Instantiate(score_prefab, this.transform.position, Quaternion.identity);
@@ -49,10 +49,10 @@ public class ScorePoolManager : MonoBehaviour {
         }
     }
 
-    public void Return(LetterScoring prefab) {
-        scores.Add(prefab);
-        prefab.transform.SetParent(transform, false);
-        prefab.transform.localPosition = new Vector3(0, -1000, 0);
+    public void Return(LetterScoring popup) {
+        scores.Add(popup);
+        popup.transform.SetParent(transform, false);
+        popup.transform.localPosition = new Vector3(0, -1000, 0);
         // The event fires only when every object made, overflow ones included, is back in the pool.
         if (scores.Count == spawned && onAllScoresAwarded != null) {
             onAllScoresAwarded();
