@@ -66,16 +66,16 @@ public class GameOverBonus : MonoBehaviour
 
                 // Starts true so a level with no saved best score earns the bonus. A saved score
                 // of exactly 0 also earns it, and any other saved score does not.
-                bool has_been_completed = true;
+                bool not_yet_completed = true;
                 // The key Globals saves the best score under, e.g. level index 4 gives "BestScore_004".
                 string tag = "BestScore_" + BoardData.level.ToString("000");
                 if (ES2.Exists(Globals.dataFile + tag))
                 {
                     //check to see if level has been completed
-                    has_been_completed = ES2.Load<int>(Globals.dataFile + tag) == 0;
+                    not_yet_completed = ES2.Load<int>(Globals.dataFile + tag) == 0;
                 }
 
-                if (has_been_completed)
+                if (not_yet_completed)
                 {
                     //give player bonus coins
                     bonus_value = DB.LEVELS[BoardData.level].BonusValues[(int)bonus_type];

@@ -230,11 +230,11 @@ public abstract class RevealBase : MonoBehaviour
         float direction = show ? 1f : -1f;
         // A fast fade runs three times quicker. With show_speed 4, it takes about 1/12s instead of
         // 1/4s.
-        float fastMultipler = fast ? 3f : 1f;
+        float fastMultiplier = fast ? 3f : 1f;
 
         do
         {
-            alpha = alpha + Time.deltaTime * show_speed * fastMultipler * direction;
+            alpha = alpha + Time.deltaTime * show_speed * fastMultiplier * direction;
             if (alpha > 1f)
             {
                 alpha = 1;

@@ -31,7 +31,7 @@ public class RewardVideoUI : MonoBehaviour
     private bool coins_awarded;
 
     private bool owed_double;
-    private int temp_total;
+    private int coins_landed;
 
     private int current_value;
     private int starting_value;
@@ -93,7 +93,7 @@ public class RewardVideoUI : MonoBehaviour
         already_run = coins_awarded = false;
     }
 
-    public void SkiptoTheEnd() {
+    public void SkipToTheEnd() {
         if (background_fade_tween != null) {
             background_fade_tween.Kill();
         }
@@ -129,7 +129,7 @@ public class RewardVideoUI : MonoBehaviour
 
     public void RevealBackground() {
         if (VictoryReveal.Instance.skipping_animations) {
-            this.SkiptoTheEnd();
+            this.SkipToTheEnd();
         } else {
             background_fade_tween = background.DOFade(1, appear_duration).SetEase(Ease.Linear).OnComplete(() => {
                 Sheen();
@@ -183,12 +183,12 @@ public class RewardVideoUI : MonoBehaviour
         if (!VictoryReveal.Instance.skipping_animations) {
             AudioManager.PlayAudio(eAudioTypes.FX4, AudioManager.Instance.clips.level_complete_coin_counter, 0.5f, true, false, true);
             button_obj.DOScale(1, appear_duration * 2).OnComplete(() => {
-                temp_total = current_value = 0;
+                coins_landed = current_value = 0;
                 ShowDoubleItButton();
             });
         } else {
             button_obj.localScale = Vector3.one;
-            temp_total = 0;
+            coins_landed = 0;
             // The counter starts at the earned coins, so a double counts on from there.
             current_value = Scoring.Instance.coins_earned;
             coins_value_text.text = current_value.AsCurrency();
@@ -299,12 +299,12 @@ public class RewardVideoUI : MonoBehaviour
         // coordinates.
         coin_sprite.SetParent(transform.root);
         coin_sprite.DOLocalMove(destination, coins_adding_speed).OnComplete(() => {
-            temp_total++;
+            coins_landed++;
 
             // The wallet event fires only while the saved currency already covers the running
             // total, so the display never runs ahead of the stored value.
-            if (Globals.currency >= (starting_value + temp_total)) {
-                WDEvents.ExecuteAction(WDEvents.onCoinsUpdated, starting_value + temp_total);
+            if (Globals.currency >= (starting_value + coins_landed)) {
+                WDEvents.ExecuteAction(WDEvents.onCoinsUpdated, starting_value + coins_landed);
             }
             Destroy(coin_sprite.gameObject);
             WDEvents.ExecuteAction(WDEvents.onCoinReachesWallet);

@@ -203,7 +203,7 @@ public class VictoryReveal : RevealBase, IPointerClickHandler
 		}
 		// Before the coins phase, RevealBackground sees the skip by itself.
 		if (coins_phase)
-			reward_video.SkiptoTheEnd();
+			reward_video.SkipToTheEnd();
 	}
 
 	void OnCoinsRevealed()
