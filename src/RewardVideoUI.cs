@@ -159,8 +159,7 @@ public class RewardVideoUI : MonoBehaviour
 
 
     private void _triggerCompletionEvent() {
-        // The cast to object makes this a plain reference null check.
-        if ((object)onDoneRevealing != null && already_run == false) {
+        if (onDoneRevealing != null && already_run == false) {
             already_run = true;
             onDoneRevealing();
         }
@@ -294,7 +293,7 @@ public class RewardVideoUI : MonoBehaviour
         float rY = UnityEngine.Random.Range(-r, r);
 
         Vector3 destination = new Vector3(210 + rX, 520 + rY, 0);
-        Transform coin_sprite = Instantiate(coin_sprite_prefab, currency_symbol.position, Quaternion.identity) as Transform;
+        Transform coin_sprite = Instantiate(coin_sprite_prefab, currency_symbol.position, Quaternion.identity);
         // The coin is reparented to the root, so its destination below is in root-local
         // coordinates.
         coin_sprite.SetParent(transform.root);
