@@ -162,7 +162,7 @@ public class GameOverBonus : MonoBehaviour
             //set reveal audio
             displaying = true;
             AudioManager.PlayAudio(eAudioTypes.FX3, 
-                AudioManager.Instance.clips.level_complete_smack[(int)bonus_type], 0.5f, false, true, true);
+                AudioManager.Instance.clips.level_complete_smack[(int)bonus_type], Constants.sound_volume, false, true, true);
 
             //initialize display for count up
             score_text.text = "0";

@@ -50,11 +50,11 @@ public class InGameMenuButton : MonoBehaviour
 
     MBS.mbsStateMachine<eIGMStates> menu_state;
 
-    public void PlayButtonPressedSound() { AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.ui_button_press, 0.5f, true, false, true); }
+    public void PlayButtonPressedSound() { AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.ui_button_press, Constants.sound_volume, true, false, true); }
 
-    public void PlayRevealSound() { AudioManager.PlayAudio(eAudioTypes.FX2, AudioManager.Instance.clips.ui_button_appear, 0.5f, true, false, true); }
+    public void PlayRevealSound() { AudioManager.PlayAudio(eAudioTypes.FX2, AudioManager.Instance.clips.ui_button_appear, Constants.sound_volume, true, false, true); }
 
-    public void PlayHideSound() { AudioManager.PlayAudio(eAudioTypes.FX2, AudioManager.Instance.clips.ui_button_hide, 0.5f, true, false, true); }
+    public void PlayHideSound() { AudioManager.PlayAudio(eAudioTypes.FX2, AudioManager.Instance.clips.ui_button_hide, Constants.sound_volume, true, false, true); }
 
     public void MainMenuPressed()
     {
@@ -127,7 +127,7 @@ public class InGameMenuButton : MonoBehaviour
     public void SkipLevelButtonPressed()
     {
         // The press sound plays even when the menu is not open.
-        AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.ui_button_press, 0.5f, true, false, true);
+        AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.ui_button_press, Constants.sound_volume, true, false, true);
 
         if (!menu_state.CompareState(eIGMStates.Opened))
             return;

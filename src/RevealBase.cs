@@ -78,7 +78,7 @@ public abstract class RevealBase : MonoBehaviour
 
     public void PlayButtonPressedSound()
     {
-        AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.ui_button_press, 0.5f, true, false, true);
+        AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.ui_button_press, Constants.sound_volume, true, false, true);
     }
 
     protected void RevealPanelHorizontally()
@@ -208,7 +208,7 @@ public abstract class RevealBase : MonoBehaviour
     public virtual void ReturnInstance()
     {
         BlurScreen(false, true);
-        AudioManager.PlayAudio(eAudioTypes.Panels, AudioManager.Instance.clips.panel_close, 0.5f, true, false, true);
+        AudioManager.PlayAudio(eAudioTypes.Panels, AudioManager.Instance.clips.panel_close, Constants.sound_volume, true, false, true);
         // The panel drops off screen first; sizes reset, open is cleared and the object is hidden
         // only after the slide completes.
         DOTween.To(()=>transform.transform.localPosition, x=>transform.localPosition = x, new Vector3(0, -1500f, 0f), 0.4f).SetEase(Ease.InCubic).OnComplete(()=>{

@@ -180,7 +180,7 @@ public class RewardVideoUI : MonoBehaviour
         button_obj.gameObject.SetActive(true);
 
         if (!VictoryReveal.Instance.skipping_animations) {
-            AudioManager.PlayAudio(eAudioTypes.FX4, AudioManager.Instance.clips.level_complete_coin_counter, 0.5f, true, false, true);
+            AudioManager.PlayAudio(eAudioTypes.FX4, AudioManager.Instance.clips.level_complete_coin_counter, Constants.sound_volume, true, false, true);
             button_obj.DOScale(1, appear_duration * 2).OnComplete(() => {
                 coins_landed = current_value = 0;
                 ShowDoubleItButton();
@@ -213,7 +213,7 @@ public class RewardVideoUI : MonoBehaviour
     }
 
     IEnumerator PlayCoinsSound() {
-        AudioManager.PlayAudio(eAudioTypes.FXLooping, AudioManager.Instance.clips.level_complete_coin_loop, 0.5f);
+        AudioManager.PlayAudio(eAudioTypes.FXLooping, AudioManager.Instance.clips.level_complete_coin_loop, Constants.sound_volume);
         // This waits until the tally tween has drained coins_to_add to zero.
         yield return new WaitUntil(() => { return 0 == coins_to_add; });
         yield return new WaitForSeconds(0.15f);
@@ -260,7 +260,7 @@ public class RewardVideoUI : MonoBehaviour
             });
         }
         yield return new WaitForSeconds(0.45f);
-        AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.RandomClip(AudioManager.Instance.clips.level_complete_smack), 0.5f);
+        AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.RandomClip(AudioManager.Instance.clips.level_complete_smack), Constants.sound_volume);
     }
 
     public void DoubleCoins() {
@@ -315,7 +315,7 @@ public class RewardVideoUI : MonoBehaviour
             // Each coin adds 0.05 seconds of loop sound, with a minimum of 0.5 seconds. For
             // example, 30 coins give 1.5 seconds.
             float audio_duration = Mathf.Max(coins_to_spawn * 0.05f, 0.5f);
-            AudioManager.PlayWithFade(eAudioTypes.FXLooping, AudioManager.Instance.clips.level_complete_coin_loop, 0.5f, audio_duration, 0.15f, 0.25f);
+            AudioManager.PlayWithFade(eAudioTypes.FXLooping, AudioManager.Instance.clips.level_complete_coin_loop, Constants.sound_volume, audio_duration, 0.15f, 0.25f);
             // One coin is spawned for each coin earned, so 0 earned coins spawns none.
             while (coins_to_spawn-- > 0) {
                 SpawnCoin();

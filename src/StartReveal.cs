@@ -87,7 +87,7 @@ public class StartReveal : RevealBase {
 
 
 		///play sound
-		AudioManager.PlayAudio(eAudioTypes.Panels, AudioManager.Instance.clips.panel_appear, 0.5f, true);
+		AudioManager.PlayAudio(eAudioTypes.Panels, AudioManager.Instance.clips.panel_appear, Constants.sound_volume, true);
 		RevealPanelVertically();
 
 		RevealPanelHorizontally();

@@ -132,7 +132,7 @@ public class VictoryReveal : RevealBase, IPointerClickHandler
 		transform.localPosition = Vector3.zero;
 		BlurScreen(true);
 
-		AudioManager.PlayAudio(eAudioTypes.Panels, AudioManager.Instance.clips.panel_appear, 0.5f, true);
+		AudioManager.PlayAudio(eAudioTypes.Panels, AudioManager.Instance.clips.panel_appear, Constants.sound_volume, true);
 		RevealPanelVertically();
 		RevealPanelHorizontally();
 	}
