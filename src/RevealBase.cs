@@ -78,7 +78,7 @@ public abstract class RevealBase : MonoBehaviour
 
     public void PlayButtonPressedSound()
     {
-        AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.ui_button_press, 0.5f, true, false, true);
+        AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.ui_button_press, Constants.sound_volume, true, false, true);
     }
 
     protected void RevealPanelHorizontally()
@@ -208,7 +208,7 @@ public abstract class RevealBase : MonoBehaviour
     public virtual void ReturnInstance()
     {
         BlurScreen(false, true);
-        AudioManager.PlayAudio(eAudioTypes.Panels, AudioManager.Instance.clips.panel_close, 0.5f, true, false, true);
+        AudioManager.PlayAudio(eAudioTypes.Panels, AudioManager.Instance.clips.panel_close, Constants.sound_volume, true, false, true);
         // The panel drops off screen first; sizes reset, open is cleared and the object is hidden
         // only after the slide completes.
         DOTween.To(()=>transform.transform.localPosition, x=>transform.localPosition = x, new Vector3(0, -1500f, 0f), 0.4f).SetEase(Ease.InCubic).OnComplete(()=>{
@@ -230,11 +230,11 @@ public abstract class RevealBase : MonoBehaviour
         float direction = show ? 1f : -1f;
         // A fast fade runs three times quicker. With show_speed 4, it takes about 1/12s instead of
         // 1/4s.
-        float fastMultipler = fast ? 3f : 1f;
+        float fastMultiplier = fast ? 3f : 1f;
 
         do
         {
-            alpha = alpha + Time.deltaTime * show_speed * fastMultipler * direction;
+            alpha = alpha + Time.deltaTime * show_speed * fastMultiplier * direction;
             if (alpha > 1f)
             {
                 alpha = 1;

@@ -31,7 +31,7 @@ public class RewardVideoUI : MonoBehaviour
     private bool coins_awarded;
 
     private bool owed_double;
-    private int temp_total;
+    private int coins_landed;
 
     private int current_value;
     private int starting_value;
@@ -93,7 +93,7 @@ public class RewardVideoUI : MonoBehaviour
         already_run = coins_awarded = false;
     }
 
-    public void SkiptoTheEnd() {
+    public void SkipToTheEnd() {
         if (background_fade_tween != null) {
             background_fade_tween.Kill();
         }
@@ -129,7 +129,7 @@ public class RewardVideoUI : MonoBehaviour
 
     public void RevealBackground() {
         if (VictoryReveal.Instance.skipping_animations) {
-            this.SkiptoTheEnd();
+            this.SkipToTheEnd();
         } else {
             background_fade_tween = background.DOFade(1, appear_duration).SetEase(Ease.Linear).OnComplete(() => {
                 Sheen();
@@ -159,8 +159,7 @@ public class RewardVideoUI : MonoBehaviour
 
 
     private void _triggerCompletionEvent() {
-        // The cast to object makes this a plain reference null check.
-        if ((object)onDoneRevealing != null && already_run == false) {
+        if (onDoneRevealing != null && already_run == false) {
             already_run = true;
             onDoneRevealing();
         }
@@ -181,14 +180,14 @@ public class RewardVideoUI : MonoBehaviour
         button_obj.gameObject.SetActive(true);
 
         if (!VictoryReveal.Instance.skipping_animations) {
-            AudioManager.PlayAudio(eAudioTypes.FX4, AudioManager.Instance.clips.level_complete_coin_counter, 0.5f, true, false, true);
+            AudioManager.PlayAudio(eAudioTypes.FX4, AudioManager.Instance.clips.level_complete_coin_counter, Constants.sound_volume, true, false, true);
             button_obj.DOScale(1, appear_duration * 2).OnComplete(() => {
-                temp_total = current_value = 0;
+                coins_landed = current_value = 0;
                 ShowDoubleItButton();
             });
         } else {
             button_obj.localScale = Vector3.one;
-            temp_total = 0;
+            coins_landed = 0;
             // The counter starts at the earned coins, so a double counts on from there.
             current_value = Scoring.Instance.coins_earned;
             coins_value_text.text = current_value.AsCurrency();
@@ -214,7 +213,7 @@ public class RewardVideoUI : MonoBehaviour
     }
 
     IEnumerator PlayCoinsSound() {
-        AudioManager.PlayAudio(eAudioTypes.FXLooping, AudioManager.Instance.clips.level_complete_coin_loop, 0.5f);
+        AudioManager.PlayAudio(eAudioTypes.FXLooping, AudioManager.Instance.clips.level_complete_coin_loop, Constants.sound_volume);
         // This waits until the tally tween has drained coins_to_add to zero.
         yield return new WaitUntil(() => { return 0 == coins_to_add; });
         yield return new WaitForSeconds(0.15f);
@@ -261,7 +260,7 @@ public class RewardVideoUI : MonoBehaviour
             });
         }
         yield return new WaitForSeconds(0.45f);
-        AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.RandomClip(AudioManager.Instance.clips.level_complete_smack), 0.5f);
+        AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.RandomClip(AudioManager.Instance.clips.level_complete_smack), Constants.sound_volume);
     }
 
     public void DoubleCoins() {
@@ -294,17 +293,17 @@ public class RewardVideoUI : MonoBehaviour
         float rY = UnityEngine.Random.Range(-r, r);
 
         Vector3 destination = new Vector3(210 + rX, 520 + rY, 0);
-        Transform coin_sprite = Instantiate(coin_sprite_prefab, currency_symbol.position, Quaternion.identity) as Transform;
+        Transform coin_sprite = Instantiate(coin_sprite_prefab, currency_symbol.position, Quaternion.identity);
         // The coin is reparented to the root, so its destination below is in root-local
         // coordinates.
         coin_sprite.SetParent(transform.root);
         coin_sprite.DOLocalMove(destination, coins_adding_speed).OnComplete(() => {
-            temp_total++;
+            coins_landed++;
 
             // The wallet event fires only while the saved currency already covers the running
             // total, so the display never runs ahead of the stored value.
-            if (Globals.currency >= (starting_value + temp_total)) {
-                WDEvents.ExecuteAction(WDEvents.onCoinsUpdated, starting_value + temp_total);
+            if (Globals.currency >= (starting_value + coins_landed)) {
+                WDEvents.ExecuteAction(WDEvents.onCoinsUpdated, starting_value + coins_landed);
             }
             Destroy(coin_sprite.gameObject);
             WDEvents.ExecuteAction(WDEvents.onCoinReachesWallet);
@@ -316,7 +315,7 @@ public class RewardVideoUI : MonoBehaviour
             // Each coin adds 0.05 seconds of loop sound, with a minimum of 0.5 seconds. For
             // example, 30 coins give 1.5 seconds.
             float audio_duration = Mathf.Max(coins_to_spawn * 0.05f, 0.5f);
-            AudioManager.PlayWithFade(eAudioTypes.FXLooping, AudioManager.Instance.clips.level_complete_coin_loop, 0.5f, audio_duration, 0.15f, 0.25f);
+            AudioManager.PlayWithFade(eAudioTypes.FXLooping, AudioManager.Instance.clips.level_complete_coin_loop, Constants.sound_volume, audio_duration, 0.15f, 0.25f);
             // One coin is spawned for each coin earned, so 0 earned coins spawns none.
             while (coins_to_spawn-- > 0) {
                 SpawnCoin();

@@ -132,7 +132,7 @@ public class VictoryReveal : RevealBase, IPointerClickHandler
 		transform.localPosition = Vector3.zero;
 		BlurScreen(true);
 
-		AudioManager.PlayAudio(eAudioTypes.Panels, AudioManager.Instance.clips.panel_appear, 0.5f, true);
+		AudioManager.PlayAudio(eAudioTypes.Panels, AudioManager.Instance.clips.panel_appear, Constants.sound_volume, true);
 		RevealPanelVertically();
 		RevealPanelHorizontally();
 	}
@@ -203,7 +203,7 @@ public class VictoryReveal : RevealBase, IPointerClickHandler
 		}
 		// Before the coins phase, RevealBackground sees the skip by itself.
 		if (coins_phase)
-			reward_video.SkiptoTheEnd();
+			reward_video.SkipToTheEnd();
 	}
 
 	void OnCoinsRevealed()
