@@ -34,19 +34,18 @@ public class Globals : MonoBehaviour
 	{
 		if (Globals.Music)
 		{
-			AudioClip clip = AudioManager.Instance.clips.background_music[current_background_track];
-			AudioManager.FadeInAmbiance(clip);
+			AudioManager.FadeInAmbiance(AudioManager.Instance.clips.background_music[current_background_track]);
 		}
 	}
 
 	public static AudioClip GetBackgroundMusicClip (string track)
 	{
-		int index = GetBackgroundMusici(track);
+		int index = GetBackgroundMusicIndex(track);
 		
 		return (AudioManager.Instance.clips.background_music [index]);
 	}
 
-	public static int GetBackgroundMusici (string track)
+	public static int GetBackgroundMusicIndex (string track)
 	{
 		int index=0;
 
