@@ -112,11 +112,11 @@ public class WDAchieve : MonoBehaviour {
     /// data.data holds that award's value.
     /// </summary>
     public static void TestForAwards( WDAchieveData data = null ){ 
-        int index = DB.ACHIEVEMENTS.Length;
+        int count = DB.ACHIEVEMENTS.Length;
         bool save = false;
 		// The enum values double as indexes into achievements and DB.ACHIEVEMENTS. Enum order and
 		// table order must match, and SneakyPeek must be the first index checked.
-		for ( DBTypes.ACHIEVEMENTS.eID i = DBTypes.ACHIEVEMENTS.eID.SneakyPeek; ( int ) i < index; i++){
+		for ( DBTypes.ACHIEVEMENTS.eID i = DBTypes.ACHIEVEMENTS.eID.SneakyPeek; ( int ) i < count; i++){
 			if ( data != null && i != data.award ) continue;
 			// Awards already earned are skipped, so the game service unlock is requested once per
 			// award.
@@ -308,11 +308,11 @@ public class WDAchieve : MonoBehaviour {
         int hours = ( int ) DateTime.Now.Subtract(lastDT).TotalHours;
         int days = DateTime.Now.Subtract(lastDT).Days;
 
-        WDAchieveData donow = new WDAchieveData( DBTypes.ACHIEVEMENTS.eID.HelloStranger, days);
-        WDAchieveData donow2 = new WDAchieveData( DBTypes.ACHIEVEMENTS.eID.WelcomeBack, hours);
+        WDAchieveData helloStrangerData = new WDAchieveData( DBTypes.ACHIEVEMENTS.eID.HelloStranger, days);
+        WDAchieveData welcomeBackData = new WDAchieveData( DBTypes.ACHIEVEMENTS.eID.WelcomeBack, hours);
 
-        TestForAwards(donow);
-        TestForAwards(donow2);
+        TestForAwards(helloStrangerData);
+        TestForAwards(welcomeBackData);
     }
 
     void SaveLastPlayed() {
