@@ -53,7 +53,7 @@ public class SettingsReveal : RevealBase
     private GameObject facebook;
     private float button_appear_speed = 2f;
     private bool hasCheckedCloudSaves = false;
-    private float hasClickedButton = 0;
+    private float lastClickTime = 0;
     private bool hasAddedListeners = false;
 
     private void Start()
@@ -61,7 +61,7 @@ public class SettingsReveal : RevealBase
         // Start hides the object, so Instance is set before that happens to keep it reachable
         // while the panel is closed.
         Instance = this;
-        hasClickedButton = Time.time;
+        lastClickTime = Time.time;
         background.sizeDelta = new Vector2(470f, 688f + 0);
         background.localPosition = new Vector3(background.localPosition.x, 101f + 20, background.localPosition.z);
 
@@ -84,7 +84,7 @@ public class SettingsReveal : RevealBase
 
         // After a sign-out, the login button returns and the cloud buttons (buttons 1 and 2) and
         // achievements are hidden.
-        __showContent(googleplay_login_parent.gameObject);
+        ShowElement(googleplay_login_parent.gameObject);
         gamecenter_achievement_parent.SetActive(false);
         buttons[1].gameObject.SetActive(false);
         buttons[2].gameObject.SetActive(false);
@@ -103,7 +103,7 @@ public class SettingsReveal : RevealBase
         {
             Debug.Log("GooglePlayManager.Instance.player " + GooglePlayManager.Instance.player.playerId);
             CheckForRestore(GooglePlayManager.Instance.player.playerId);
-            __showContent(gamecenter_achievement_parent.gameObject);
+            ShowElement(gamecenter_achievement_parent.gameObject);
         }
 
         googleplay_login_parent.gameObject.SetActive(false);
@@ -144,7 +144,7 @@ public class SettingsReveal : RevealBase
             return;
         hasAddedListeners = true;
         facebook_login_button.onClick.AddListener(() => {
-            if(Time.time - hasClickedButton < 0.1f)
+            if(Time.time - lastClickTime < 0.1f)
 				return;
 
 			if(achievementsOpen)
@@ -154,12 +154,12 @@ public class SettingsReveal : RevealBase
             // The login callback removes itself once it runs.
             FacebookManager.Instance.OnComplete += OnSuccessfulFacebookLogin;
             FacebookManager.Instance.HandleFacebookLogin();
-            hasClickedButton = Time.time;
+            lastClickTime = Time.time;
 
         });
 
         facebook_logout_button.onClick.AddListener(() => {
-            if(Time.time - hasClickedButton < 0.1f)
+            if(Time.time - lastClickTime < 0.1f)
 				return;
 
 			if(achievementsOpen)
@@ -168,12 +168,12 @@ public class SettingsReveal : RevealBase
             AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.ui_button_press, 0.5f, true, false, true);
             FacebookManager.Instance.HandleFacebookLogout();
             StartCoroutine(HandleFacebookButtonSetup());
-            hasClickedButton = Time.time;
+            lastClickTime = Time.time;
         });
 
         cloud_save.onClick.AddListener(() =>
         {
-            if(Time.time - hasClickedButton < 0.1f)
+            if(Time.time - lastClickTime < 0.1f)
 				return;
 
 			if(achievementsOpen)
@@ -182,13 +182,13 @@ public class SettingsReveal : RevealBase
 
 			var dialog = AndroidDialog.Create("Save Game to Cloud?", "This will overwrite any cloud saved games", "Save & Overwrite", "Cancel");
 			dialog.ActionComplete += onCloudSaveAndroidDialogClose;
-            hasClickedButton = Time.time;
+            lastClickTime = Time.time;
 
         });
 
         achivements_button.onClick.AddListener(() =>
         {
-            if(Time.time - hasClickedButton < 0.1f)
+            if(Time.time - lastClickTime < 0.1f)
 				return;
 
 			if(achievementsOpen)
@@ -196,21 +196,21 @@ public class SettingsReveal : RevealBase
 			
 
             GooglePlayManager.Instance.ShowAchievementsUI();
-            hasClickedButton = Time.time;
+            lastClickTime = Time.time;
 
         });
 
         restore_button.onClick.AddListener(() => {
-            if(Time.time - hasClickedButton < 0.1f)
+            if(Time.time - lastClickTime < 0.1f)
 				return;
 
 			if(achievementsOpen)
 				return;
-            hasClickedButton = Time.time;
+            lastClickTime = Time.time;
         });
 
         cloud_restore.onClick.AddListener(() => {
-            if(Time.time - hasClickedButton < 0.1f)
+            if(Time.time - lastClickTime < 0.1f)
 				return;
 
 			if(achievementsOpen)
@@ -219,12 +219,12 @@ public class SettingsReveal : RevealBase
 			var dialog = AndroidDialog.Create("Restore Game from Cloud?", "This will overwrite any progress on this device?", "Restore & Overwrite", "Cancel");
 			dialog.ActionComplete += onCloudRestoreAndroidDialogClose;
 
-            hasClickedButton = Time.time;
+            lastClickTime = Time.time;
         });
 
         googleplay_login_button.onClick.AddListener(() =>
         {
-            if(Time.time - hasClickedButton < 0.1f)
+            if(Time.time - lastClickTime < 0.1f)
                 return;
 
             if(achievementsOpen)
@@ -233,7 +233,7 @@ public class SettingsReveal : RevealBase
             GooglePlayConnection.Instance.Connect();
             GooglePlayConnection.ActionPlayerConnected -= OnPlayerConnected;
             GooglePlayConnection.ActionPlayerConnected += OnPlayerConnected;
-            hasClickedButton = Time.time;
+            lastClickTime = Time.time;
 
         });
 
@@ -317,19 +317,19 @@ public class SettingsReveal : RevealBase
 
     void OnPostVerticalScale()
     {
-        StartCoroutine(_showContent());
+        StartCoroutine(ShowContent());
     }
     void OnPostHorizontalScale()
     {
 
     }
-    IEnumerator _showContent()
+    IEnumerator ShowContent()
     {
         header.DOFade(1f, 0.2f);
         yield return new WaitForSeconds(0.05f);
-        __showContent(music_parent.gameObject);
+        ShowElement(music_parent.gameObject);
         yield return new WaitForSeconds(0.05f);
-        __showContent(sound_parent.gameObject);
+        ShowElement(sound_parent.gameObject);
         StartCoroutine(HandleFacebookButtonSetup());
      
         bool GameCenterIDExists = false;
@@ -339,11 +339,11 @@ public class SettingsReveal : RevealBase
             Debug.Log("GooglePlayManager.Instance.player " + GooglePlayManager.Instance.player.playerId);
             CheckForRestore(GooglePlayManager.Instance.player.playerId);
             yield return new WaitForSeconds(0.05f);
-            __showContent(gamecenter_achievement_parent.gameObject);
+            ShowElement(gamecenter_achievement_parent.gameObject);
         }else
         {
             yield return new WaitForSeconds(0.05f);
-            __showContent(googleplay_login_parent.gameObject);
+            ShowElement(googleplay_login_parent.gameObject);
         }
 
         Debug.Log("Show Close Button");
@@ -375,11 +375,11 @@ public class SettingsReveal : RevealBase
             cloudRestoreInfo.text = "Last Save " + AmazonDynamoManager.Instance.gameDataLastSaved.Substring(0, 10);
             // The restore button appears only when a save exists; the save button (buttons 2)
             // appears either way.
-            __showContent(buttons[1].gameObject);
+            ShowElement(buttons[1].gameObject);
         }       
 
         AmazonDynamoManager.Instance.OnSaveDataReceived -= OnSaveDataReceived;
-        __showContent(buttons[2].gameObject);
+        ShowElement(buttons[2].gameObject);
         
     }
 
@@ -406,7 +406,7 @@ public class SettingsReveal : RevealBase
             
         }
         yield return new WaitForSeconds(0.05f);
-        __showContent(facebook);
+        ShowElement(facebook);
         Debug.Log("Facebook Displayed Buttons Finished");
 
     }
@@ -414,7 +414,7 @@ public class SettingsReveal : RevealBase
     /// <summary>
     /// The element pops from overscale (1.3) down to 1 with an elastic ease.
     /// </summary>
-    private void __showContent(GameObject obj)
+    private void ShowElement(GameObject obj)
     {
         obj.SetActive(true);
         obj.transform.localScale = overscale;
@@ -425,7 +425,7 @@ public class SettingsReveal : RevealBase
     {
         background.localScale = bg_starting_scale;
 
-        // The header starts transparent and fades in from _showContent.
+        // The header starts transparent and fades in from ShowContent.
         header.color = header.color.SetAlpha(0f);
         
         facebook_login_parent.transform.localScale = overscale;
@@ -451,7 +451,7 @@ public class SettingsReveal : RevealBase
         music_parent.SetActive(false);
         sound_parent.transform.localScale = overscale;
         sound_parent.SetActive(false);
-        // The close button starts at zero scale and grows in at the end of _showContent.
+        // The close button starts at zero scale and grows in at the end of ShowContent.
         close.transform.localScale = Vector3.zero;
         
     }
