@@ -15,7 +15,7 @@ public class AdManager : MonoBehaviour {
     public delegate void AdFinished();
     public event AdFinished OnAdFinished;
     
-    bool IsInterstisialsAdReady;
+    bool IsInterstitialAdReady;
 
     string adUnitId = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
 
@@ -37,8 +37,8 @@ public class AdManager : MonoBehaviour {
                 adUnitId
         );
 
-        AndroidAdMob.Client.OnInterstitialLoaded += OnInterstisialsLoaded;
-        AndroidAdMob.Client.OnInterstitialOpened += OnInterstisialsOpen;
+        AndroidAdMob.Client.OnInterstitialLoaded += OnInterstitialLoaded;
+        AndroidAdMob.Client.OnInterstitialOpened += OnInterstitialOpened;
 
         AndroidAdMob.Client.LoadInterstitialAd();
 
@@ -46,15 +46,15 @@ public class AdManager : MonoBehaviour {
     }
 
     void OnDestroy() {
-        AndroidAdMob.Client.OnInterstitialLoaded -= OnInterstisialsLoaded;
-        AndroidAdMob.Client.OnInterstitialOpened -= OnInterstisialsOpen;
+        AndroidAdMob.Client.OnInterstitialLoaded -= OnInterstitialLoaded;
+        AndroidAdMob.Client.OnInterstitialOpened -= OnInterstitialOpened;
     }
 
-    void OnInterstisialsLoaded() {
-        IsInterstisialsAdReady = true;
+    void OnInterstitialLoaded() {
+        IsInterstitialAdReady = true;
     }
-    void OnInterstisialsOpen() {
-        IsInterstisialsAdReady = false;
+    void OnInterstitialOpened() {
+        IsInterstitialAdReady = false;
     }
 
     public void RequestInterstitial(){
@@ -79,13 +79,13 @@ public class AdManager : MonoBehaviour {
     }
 
     IEnumerator ShowAdCoroutine() {
-        if ( IsInterstisialsAdReady ) {
+        if ( IsInterstitialAdReady ) {
             AndroidAdMob.Client.ShowInterstitialAd();
             timeAdShown = Time.time;
 
             // Cleared at once so that a repeat call cannot show the same interstitial again before
             // the next load.
-            IsInterstisialsAdReady = false;
+            IsInterstitialAdReady = false;
 
             yield return new WaitForSeconds(1f);
 
