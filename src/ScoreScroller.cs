@@ -71,7 +71,7 @@ public class ScoreScroller : MonoBehaviour
         scoreItems = new List<GameObject>();
         for(int i = 0; i < count; i++)
         {
-            GameObject scoreItem = Instantiate(scoreItemPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject scoreItem = Instantiate(scoreItemPrefab, Vector3.zero, Quaternion.identity);
             scoreItem.transform.parent = ContentParent;
             scoreItems.Add(scoreItem);
 
@@ -99,7 +99,7 @@ public class ScoreScroller : MonoBehaviour
     public void CreateScores(List<ScoreData> data)
     {
         scoreItems = new List<GameObject>();
-        int j = 1;
+        int rank = 1;
         for(int i = 0; i < data.Count; i++)
         {
             // Entries without a name or Facebook id are skipped and take no rank. If data[0] has
@@ -107,7 +107,7 @@ public class ScoreScroller : MonoBehaviour
             if(data[i].Name == null)continue;
             if(data[i].FacebookID == null)continue;
 
-            GameObject scoreItem = Instantiate(scoreItemPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject scoreItem = Instantiate(scoreItemPrefab, Vector3.zero, Quaternion.identity);
             scoreItem.transform.parent = ContentParent;
             // Reparenting through transform.parent keeps the world scale, so the local scale is
             // reset to match the content panel.
@@ -115,42 +115,42 @@ public class ScoreScroller : MonoBehaviour
             scoreItems.Add(scoreItem);
 
             ScoreItem newItem = scoreItem.GetComponent<ScoreItem>();
-            newItem.textRank.text = j.ToString();
+            newItem.textRank.text = rank.ToString();
             newItem.textName.text = FormatName(data[i].Name);
             // n0 adds group separators and drops decimals, so 12345 becomes "12,345" in the
             // current culture.
             newItem.textScore.text = string.Format("{0:n0}", data[i].Score);
-            if(j == 1)
+            if(rank == 1)
             {
                 newItem.badgeFirst.SetActive(true);
             }
-            if(j == 2)
+            if(rank == 2)
             {
                 newItem.badgeSecond.SetActive(true);
             }
-            if(j == 3)
+            if(rank == 3)
             {
                 newItem.badgeThird.SetActive(true);
             }
 
             newItem.LoadAvatar(GetFacebookImageFromId(data[i].FacebookID));
 
-            j++;
+            rank++;
         }
     }
 
     public string FormatName(string name)
     {
         string formattedName = string.Empty;
-        string[] splitted = name.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-        if(splitted.Length > 1)
+        string[] words = name.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if(words.Length > 1)
         {
             // The last word is cut to its first letter, and every word gets a trailing space. "Ann
             // Lee Smith" becomes "Ann Lee S ".
-            splitted[splitted.Length - 1] = splitted[splitted.Length - 1][0].ToString();
-            for(int i = 0; i < splitted.Length; i++)
+            words[words.Length - 1] = words[words.Length - 1][0].ToString();
+            for(int i = 0; i < words.Length; i++)
             {
-                formattedName += splitted[i] + " ";
+                formattedName += words[i] + " ";
             }
         }
         else
@@ -162,7 +162,6 @@ public class ScoreScroller : MonoBehaviour
 
     public string GetFacebookImageFromId(string id)
     {
-        string url = "https://graph.facebook.com/" + id + "/picture?type=square";
-        return url;
+        return "https://graph.facebook.com/" + id + "/picture?type=square";
     }
 }
