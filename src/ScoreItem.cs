@@ -34,13 +34,13 @@ public class ScoreItem : MonoBehaviour {
         }
         Texture2D texture = www.texture;
         www.Dispose();
-        tempTexture = texture as Texture2D;
+        tempTexture = texture;
         Sprite sprite = Sprite.Create(tempTexture, new Rect(0, 0, tempTexture.width, tempTexture.height), new Vector2(0.5f, 0.5f));
 
         avatar.GetComponent<Image>().sprite = sprite;
-        Color temp = avatar.GetComponent<Image>().color;
-        temp.a = 0;
-        avatar.GetComponent<Image>().color = temp;
+        Color color = avatar.GetComponent<Image>().color;
+        color.a = 0;
+        avatar.GetComponent<Image>().color = color;
         // The avatar starts fully transparent and fades in over half a second.
         avatar.GetComponent<Image>().DOFade(1, 0.5f).SetEase(Ease.Linear);
     }
