@@ -30,8 +30,7 @@ public static class Extensions
 
         char[] letters = source.ToCharArray();
         letters[index] = replacement;
-        string result = new string(letters);
-        return result;
+        return new string(letters);
     }
 
     public static string Join(this string[] source, char glue = ',')
@@ -89,8 +88,7 @@ public static class Extensions
 
     public static Sprite AsSprite(this Texture2D source)
     {
-        Sprite result = Sprite.Create(source, new Rect(0, 0, source.width, source.height), new Vector2(0.5f, 0.5f));
-        return result;
+        return Sprite.Create(source, new Rect(0, 0, source.width, source.height), new Vector2(0.5f, 0.5f));
     }
 
     /// <summary>
