@@ -93,7 +93,7 @@ public class BoardManager : BoardData
 
 	public float spin_delay = 0.05f;
 	public int completedWords = 0;
-	float hasClickedButton = 0;
+	float lastClickTime = 0;
 
 	[HideInInspector] public int opening_draggable_tiles = 0;
 
@@ -192,7 +192,7 @@ public class BoardManager : BoardData
 			letterScores[Constants.m_letters[i]] = DB.GAMEDATA[0].letterScore;
 		}			
 
-		hasClickedButton = Time.time;
+		lastClickTime = Time.time;
 	}
 
 	public void LoadTheLevel()
@@ -213,7 +213,7 @@ public class BoardManager : BoardData
 
 		Globals.SetBackgroundMusic(DB.LEVELS[Globals.current_level].Music);
 		Globals.PlayBackgroundMusic();
-		AudioManager.PlayAudio(eAudioTypes.FX4, AudioManager.Instance.clips.level_start, 0.5f, false, false, true);
+		AudioManager.PlayAudio(eAudioTypes.FX4, AudioManager.Instance.clips.level_start, Constants.sound_volume, false, false, true);
 		DestroyAllTiles();
 
 		yield return new WaitForEndOfFrame();
@@ -284,7 +284,7 @@ public class BoardManager : BoardData
 		}
 
 		// The 0.1 second gap stops one Escape press from closing more than one panel.
-		if( Input.GetKeyDown(KeyCode.Escape) && Time.time-hasClickedButton > 0.1f)
+		if( Input.GetKeyDown(KeyCode.Escape) && Time.time-lastClickTime > 0.1f)
 		{
 			if (IAPReveal.Instance.open) {
 				IAPReveal.Instance.ReturnInstance();
@@ -302,7 +302,7 @@ public class BoardManager : BoardData
 			{
 			}
 
-			hasClickedButton = Time.time;
+			lastClickTime = Time.time;
 		}
 	}
 
@@ -1438,7 +1438,7 @@ public class BoardManager : BoardData
 				tile.SubtractFromCounter(1);
 
 				AudioClip c = tile.count == 0 ? AudioManager.Instance.clips.hidden_reveal : AudioManager.Instance.clips.hidden_countdown;
-				AudioManager.PlayAudio(eAudioTypes.FX, c, 0.5f, false, true, true);
+				AudioManager.PlayAudio(eAudioTypes.FX, c, Constants.sound_volume, false, true, true);
 			}
 		}
 	}
@@ -1485,7 +1485,7 @@ public class BoardManager : BoardData
 
 		if(!AllPlacedCorrectly)
 		{
-			AudioManager.PlayAudio(eAudioTypes.FX3,  AudioManager.Instance.clips.word_completed_wrong, 0.5f, true, false, true);
+			AudioManager.PlayAudio(eAudioTypes.FX3,  AudioManager.Instance.clips.word_completed_wrong, Constants.sound_volume, true, false, true);
 		}
 
 		BlockHints(0.5f);
@@ -1547,7 +1547,7 @@ public class BoardManager : BoardData
 		
 		int sparkleNumber = tiles.Length / 2;
 		uint timeout = 0;
-		AudioManager.PlayAudio(eAudioTypes.FX5, AudioManager.Instance.clips.level_complete, 0.5f, false, true, true);
+		AudioManager.PlayAudio(eAudioTypes.FX5, AudioManager.Instance.clips.level_complete, Constants.sound_volume, false, true, true);
 		// The timeout stops the loop after 1000 draws in case there are too few tiles that can
 		// still sparkle.
 		while(sparkleNumber > 0)

@@ -21,7 +21,7 @@ public class Combo : MonoBehaviour
 	IEnumerator DoShowCombo()
 	{
 		banner.SetActive(true);
-		AudioManager.PlayAudio(eAudioTypes.FX4, AudioManager.Instance.clips.combo, 0.5f, true);
+		AudioManager.PlayAudio(eAudioTypes.FX4, AudioManager.Instance.clips.combo, Constants.sound_volume, true);
 		yield return new WaitForSeconds(show_duration);
 		banner.SetActive(false);
 		showing = null;

@@ -352,7 +352,7 @@ public class DraggableTileMove : MonoBehaviour
 				{
 					PostMouseUpSnapping ();
 				});
-				AudioManager.PlayAudio(eAudioTypes.FX3, AudioManager.Instance.clips.tile_drop, 0.5f, true);
+				AudioManager.PlayAudio(eAudioTypes.FX3, AudioManager.Instance.clips.tile_drop, Constants.sound_volume, true);
 			}
 			else
 			{
@@ -380,7 +380,7 @@ public class DraggableTileMove : MonoBehaviour
 
 	public void HandleRevert()
 	{
-		AudioManager.PlayAudio(eAudioTypes.FX3, AudioManager.Instance.clips.tile_revert, 0.5f, false, true);
+		AudioManager.PlayAudio(eAudioTypes.FX3, AudioManager.Instance.clips.tile_revert, Constants.sound_volume, false, true);
 		// Kill running tweens first so they do not fight the snap back.
 		finger_down_sequence.Kill ();
 		buddy_path_tween.Kill ();
@@ -439,7 +439,7 @@ public class DraggableTileMove : MonoBehaviour
 				return;
 			if (state.CompareState (DraggableTile.State.unused))
 				SetBuddyState(eBuddyState.Waiting);
-			AudioManager.PlayAudio(eAudioTypes.FX3, AudioManager.Instance.clips.tile_pickup, 0.5f, false, true);
+			AudioManager.PlayAudio(eAudioTypes.FX3, AudioManager.Instance.clips.tile_pickup, Constants.sound_volume, false, true);
 			state.SetState (DraggableTile.State.selected);
 			StartCoroutine (MoveTileAboveFinger ());
 			m_tile.HighlightHead();
@@ -484,7 +484,7 @@ public class DraggableTileMove : MonoBehaviour
 					orientation = Orientation.West;
 					dragBuddyTile.orientation = Orientation.East;
 					SetBuddyState(eBuddyState.East);
-					AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.orientation_change, 0.5f, true, true);
+					AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.orientation_change, Constants.sound_volume, true, true);
 				}
 				break;
 			case Orientation.East:
@@ -493,7 +493,7 @@ public class DraggableTileMove : MonoBehaviour
 					orientation = Orientation.East;
 					dragBuddyTile.orientation = Orientation.West;
 					SetBuddyState(eBuddyState.West);
-					AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.orientation_change, 0.5f, true, true);
+					AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.orientation_change, Constants.sound_volume, true, true);
 				}
 				break;
 			case Orientation.North:
@@ -502,7 +502,7 @@ public class DraggableTileMove : MonoBehaviour
 					orientation = Orientation.South;
 					dragBuddyTile.orientation = Orientation.North;
 					SetBuddyState(eBuddyState.North);
-					AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.orientation_change, 0.5f, true, true);
+					AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.orientation_change, Constants.sound_volume, true, true);
 				}
 				break;
 			case Orientation.South:
@@ -511,7 +511,7 @@ public class DraggableTileMove : MonoBehaviour
 					orientation = Orientation.North;
 					dragBuddyTile.orientation = Orientation.South;
 					SetBuddyState(eBuddyState.South);
-					AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.orientation_change, 0.5f, true, true);
+					AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.orientation_change, Constants.sound_volume, true, true);
 				}
 				break;
 			default:

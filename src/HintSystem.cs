@@ -81,7 +81,7 @@ public class HintSystem : MonoBehaviour
 		Vector3 hitPos = new Vector3(home.transform.position.x, home.transform.position.y, pick.m_zOffset);
 		DOTween.To(() => move.m_targetPosition, x => move.m_targetPosition = x, hitPos, hint_move_duration).OnComplete(() => move.PostMouseUpSnapping());
 
-		AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.use_hint, 0.5f, true);
+		AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.use_hint, Constants.sound_volume, true);
 		hints_used++;
 		Globals.HintCount = Globals.HintCount + 1;
 		cool_down = Time.time + hint_cool_down;

@@ -84,7 +84,7 @@ public class IAPReveal : RevealBase {
 	}
 
 	IEnumerator SuccessfulPurchase(int startingCurrency, int addedCurrency) {
-		AudioManager.PlayAudio(eAudioTypes.FXLooping, AudioManager.Instance.clips.level_complete_coin_loop, 0.5f, true);
+		AudioManager.PlayAudio(eAudioTypes.FXLooping, AudioManager.Instance.clips.level_complete_coin_loop, Constants.sound_volume, true);
 		HintSystem.Instance.canDoHint = true;
 
 		//how many coins should we spawn ?
@@ -197,7 +197,7 @@ public class IAPReveal : RevealBase {
 
 
 		///play sound
-		AudioManager.PlayAudio(eAudioTypes.Panels, AudioManager.Instance.clips.panel_appear, 0.5f, true);
+		AudioManager.PlayAudio(eAudioTypes.Panels, AudioManager.Instance.clips.panel_appear, Constants.sound_volume, true);
 		RevealPanelVertically();
 		RevealPanelHorizontally();
 	}

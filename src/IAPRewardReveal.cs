@@ -118,7 +118,7 @@ public class IAPRewardReveal : MonoBehaviour {
 		// A new listener is added on every reveal and none are removed, so after several reveals
 		// one click calls HandlePurchase several times; isPurchasing lets only the first through.
 		button.onClick.AddListener(delegate {
-			AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.ui_button_press, 0.5f, true);
+			AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.ui_button_press, Constants.sound_volume, true);
 			IAPReveal.Instance.HandlePurchase(id);
 			return;
 

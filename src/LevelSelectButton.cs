@@ -73,7 +73,7 @@ public class LevelSelectButton : MonoBehaviour
 		else if (level_number == Globals.levels_unlocked || Globals.levels_unlocked == 0)
 		{
 			dazzle.Activate();
-			AudioManager.PlayAudio(eAudioTypes.FX2, AudioManager.Instance.clips.level_unlock,0.5f,true,false,true);
+			AudioManager.PlayAudio(eAudioTypes.FX2, AudioManager.Instance.clips.level_unlock,Constants.sound_volume,true,false,true);
 			unlocked_parent.SetActive(true);
 			// Lock state, text parent and clue are changed only after the fade ends so the lock
 			// image stays visible while fading.
@@ -138,7 +138,7 @@ public class LevelSelectButton : MonoBehaviour
 	public void OnButtonClicked()
 	{
         Globals.current_level = BoardData.level = level_number;
-		AudioManager.PlayAudio(eAudioTypes.FX3, AudioManager.Instance.clips.ui_level_start,0.5f,true,false,true);
+		AudioManager.PlayAudio(eAudioTypes.FX3, AudioManager.Instance.clips.ui_level_start,Constants.sound_volume,true,false,true);
         StartReveal.Instance.SpawnInstance();
     }
 	

@@ -134,7 +134,7 @@ public class SettingsReveal : RevealBase
         transform.localPosition = new Vector3(0f, 0f, 180f);
 
         BlurScreen(true, false);
-        AudioManager.PlayAudio(eAudioTypes.Panels, AudioManager.Instance.clips.panel_appear, 0.5f, true, false, true);
+        AudioManager.PlayAudio(eAudioTypes.Panels, AudioManager.Instance.clips.panel_appear, Constants.sound_volume, true, false, true);
         RevealPanelVertically();
         RevealPanelHorizontally();
 
@@ -150,7 +150,7 @@ public class SettingsReveal : RevealBase
 			if(achievementsOpen)
 				return;
 			
-            AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.ui_button_press, 0.5f, true, false, true);
+            AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.ui_button_press, Constants.sound_volume, true, false, true);
             // The login callback removes itself once it runs.
             FacebookManager.Instance.OnComplete += OnSuccessfulFacebookLogin;
             FacebookManager.Instance.HandleFacebookLogin();
@@ -165,7 +165,7 @@ public class SettingsReveal : RevealBase
 			if(achievementsOpen)
 				return;
 			
-            AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.ui_button_press, 0.5f, true, false, true);
+            AudioManager.PlayAudio(eAudioTypes.FX, AudioManager.Instance.clips.ui_button_press, Constants.sound_volume, true, false, true);
             FacebookManager.Instance.HandleFacebookLogout();
             StartCoroutine(HandleFacebookButtonSetup());
             lastClickTime = Time.time;

@@ -89,7 +89,7 @@ public class StaticTile : Letter
 		yield return new WaitForSeconds(delay);
 
 		if (clip >= 0)
-			AudioManager.PlayAudio(eAudioTypes.FX2, AudioManager.Instance.clips.word_complete_spin[clip], 0.5f, true, true, true);
+			AudioManager.PlayAudio(eAudioTypes.FX2, AudioManager.Instance.clips.word_complete_spin[clip], Constants.sound_volume, true, true, true);
 
 		transform.DORotate(new Vector3(0, 0, 360), spin_duration, RotateMode.FastBeyond360);
 		if (null != draggableTile)

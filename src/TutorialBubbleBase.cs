@@ -156,12 +156,12 @@ public abstract class TutorialBubbleBase : MonoBehaviour
   
   public void OnCheckMarkClickedAudio()
   {
-    AudioManager.PlayAudio (eAudioTypes.FX, AudioManager.Instance.clips.green_tick, 0.5f, true, false, true);
+    AudioManager.PlayAudio (eAudioTypes.FX, AudioManager.Instance.clips.green_tick, Constants.sound_volume, true, false, true);
   }
   
   public void OnBubbleAppearAudio()
   {
-    AudioManager.PlayAudio (eAudioTypes.FX, AudioManager.Instance.clips.tutorial_bubble_open, 0.5f, true, true, true);
+    AudioManager.PlayAudio (eAudioTypes.FX, AudioManager.Instance.clips.tutorial_bubble_open, Constants.sound_volume, true, true, true);
   }
 
 	private void __onTransitionOutComplete ()
