@@ -81,19 +81,19 @@ public class AudioManager : MonoBehaviour
         // Initialize values for audio channels.
         audios[eAudioTypes.Ambient].playOnAwake = true;
         audios[eAudioTypes.Ambient].loop = true;
-        audios[eAudioTypes.Ambient].volume = 0.1f;
+        audios[eAudioTypes.Ambient].volume = Constants.music_volume;
 
         audios[eAudioTypes.FX].playOnAwake = false;
         audios[eAudioTypes.FX].loop = false;
-        audios[eAudioTypes.FX].volume = 0.5f;
+        audios[eAudioTypes.FX].volume = Constants.sound_volume;
 
         audios[eAudioTypes.FXLooping].playOnAwake = false;
         audios[eAudioTypes.FXLooping].loop = true;
-        audios[eAudioTypes.FXLooping].volume = 0.5f;
+        audios[eAudioTypes.FXLooping].volume = Constants.sound_volume;
 
         audios[eAudioTypes.Footsteps].playOnAwake = false;
         audios[eAudioTypes.Footsteps].loop = false;
-        audios[eAudioTypes.Footsteps].volume = 0.2f;
+        audios[eAudioTypes.Footsteps].volume = Constants.footsteps_volume;
     }
 
     /// <summary>
@@ -206,7 +206,7 @@ public class AudioManager : MonoBehaviour
 
     public static void FadeInAmbiance(AudioClip clip)
     {
-        float duration = 1;
+        float duration = Constants.music_fade_duration;
 
         AudioSource AS = Instance.audios[eAudioTypes.Ambient];
         bool wasPlaying = AS.isPlaying;
@@ -235,7 +235,7 @@ public class AudioManager : MonoBehaviour
                 AS.Play();
                 // Fade-out and fade-in each take half of the duration, so a full crossfade lasts
                 // one second.
-                AS.DOFade(0.1f, duration / 2);
+                AS.DOFade(Constants.music_volume, duration / 2);
              });
         }
         else
@@ -251,7 +251,7 @@ public class AudioManager : MonoBehaviour
                 AS.time = 0;
             }
             AS.Play();
-            AS.DOFade(0.1f, duration);
+            AS.DOFade(Constants.music_volume, duration);
         }
     }
 

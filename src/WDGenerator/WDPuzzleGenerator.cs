@@ -55,7 +55,7 @@ namespace WDGenerator
 			}
             // A min_words below 1 becomes 5; a max_words of 0 means no upper limit once Generate
             // runs.
-            m_min_words = (min_words < 1) ? 5 : min_words;
+            m_min_words = (min_words < 1) ? Constants.min_words : min_words;
             m_max_words = max_words;
 			m_Width		= width + 2;
             m_Height	= height + 2;
