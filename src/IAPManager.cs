@@ -65,7 +65,7 @@ public class IAPManager : MonoBehaviour {
         if (result.IsSuccess)
         {
             AndroidInAppPurchaseManager.Client.RetrieveProducDetails();
-            AndroidInAppPurchaseManager.ActionRetrieveProducsFinished += OnRetrieveProductsFinised;
+            AndroidInAppPurchaseManager.ActionRetrieveProducsFinished += OnRetrieveProductsFinished;
 
         }
         else
@@ -78,9 +78,9 @@ public class IAPManager : MonoBehaviour {
     }
 
 
-    private static void OnRetrieveProductsFinised(BillingResult result)
+    private static void OnRetrieveProductsFinished(BillingResult result)
     {
-        AndroidInAppPurchaseManager.ActionRetrieveProducsFinished -= OnRetrieveProductsFinised;
+        AndroidInAppPurchaseManager.ActionRetrieveProducsFinished -= OnRetrieveProductsFinished;
         if(result.IsSuccess)
         {
             IsInitialized = true;
