@@ -211,7 +211,7 @@ public abstract class RevealBase : MonoBehaviour
         AudioManager.PlayAudio(eAudioTypes.Panels, AudioManager.Instance.clips.panel_close, Constants.sound_volume, true, false, true);
         // The panel drops off screen first; sizes reset, open is cleared and the object is hidden
         // only after the slide completes.
-        DOTween.To(()=>transform.transform.localPosition, x=>transform.localPosition = x, new Vector3(0, -1500f, 0f), 0.4f).SetEase(Ease.InCubic).OnComplete(()=>{
+        DOTween.To(()=>transform.localPosition, x=>transform.localPosition = x, new Vector3(0, -1500f, 0f), 0.4f).SetEase(Ease.InCubic).OnComplete(()=>{
             ResetObjectSizes();
             open = false;
 

@@ -33,7 +33,7 @@ public class DB_load : MonoBehaviour
         GUI.color = Color.yellow;
         // Each row moves down 42 px, which matches the font size, so idx 0, 1, 2 draw at y = 0, 42
         // and 84 without overlapping.
-        GUI.Label(new Rect(0, (idx) * 42, Screen.width, Screen.height), "Loading " + label + "", labelerStyle);
+        GUI.Label(new Rect(0, (idx) * 42, Screen.width, Screen.height), "Loading " + label, labelerStyle);
     }
 }
 public class DB
