@@ -20,11 +20,5 @@ namespace SA.Common.Models
 	{
 		public int Code;
 		public string Message;
-
-		public Error(int code, string message)
-		{
-			Code = code;
-			Message = message;
-		}
 	}
 }

@@ -56,7 +56,6 @@ namespace UnityEngine
 	{
 		public Transform transform { get; internal set; }
 		public float distance { get; internal set; }
-		public Vector3 point { get; internal set; }
 	}
 
 	public static class Physics
@@ -91,7 +90,7 @@ namespace UnityEngine
 					{
 						float near = Math.Max(a0, Math.Max(b0, c0)), far = Math.Min(a1, Math.Min(b1, c1));
 						if (near <= far && near >= 0 && near <= maxDistance)
-							hits.Add(new RaycastHit { transform = g.m_Transform, distance = near, point = ray.origin + ray.direction * near });
+							hits.Add(new RaycastHit { transform = g.m_Transform, distance = near });
 					}
 				}
 			}

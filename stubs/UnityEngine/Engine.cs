@@ -68,7 +68,7 @@ namespace UnityEngine
 			quitRequested = false;
 		}
 
-		// SceneManager.LoadScene(name, or index in registration order) destroys the scene objects and runs build; Awake/OnEnable
+		// SceneManager.LoadScene(name) destroys the scene objects and runs build; Awake/OnEnable
 		// of what build creates wait until it returns.
 		public static void RegisterScene(string name, Action build) => s_Scenes.Add((name, build));
 
@@ -189,14 +189,6 @@ namespace UnityEngine
 				s_PendingScene = name;
 			else
 				DoLoad(name);
-		}
-
-		internal static void LoadScene(int index)
-		{
-			if (index < 0 || index >= s_Scenes.Count)
-				Debug.LogError("Scene with build index " + index + " couldn't be loaded");
-			else
-				LoadScene(s_Scenes[index].name);
 		}
 
 		static void DoLoad(string name)

@@ -20,7 +20,6 @@ namespace UnityEngine
 	public struct Touch
 	{
 		public TouchPhase phase { get; set; }
-		public Vector2 position { get; set; }
 	}
 
 	public static class Input
@@ -33,7 +32,7 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition => s_Mouse;
 		public static int touchCount => s_Touching ? 1 : 0;
-		public static Touch[] touches => s_Touching ? new[] { new Touch { phase = s_Phase, position = s_Mouse } } : new Touch[0];
+		public static Touch[] touches => s_Touching ? new[] { new Touch { phase = s_Phase } } : new Touch[0];
 		public static bool GetMouseButton(int button) => button == 0 && s_Touching && s_Phase != TouchPhase.Ended && s_Phase != TouchPhase.Canceled;
 		// "Mouse X": the mouse's x movement since the last frame, in screen pixels x 0.1.
 		public static float GetAxis(string axisName) => axisName == "Mouse X" ? s_AxisX : 0;

@@ -80,7 +80,6 @@ namespace UnityEngine
 		}
 
 		public static void SetString(string key, string value) => Values[key] = value;
-		public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
 		public static void Save()
 		{
 			var values = Values;

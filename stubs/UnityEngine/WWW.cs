@@ -16,14 +16,11 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			m_Task = Task.Run(() => s_Http.GetByteArrayAsync(url, m_Cancel.Token));
 		}
 
 		// Aborts a download still running.
 		public void Dispose() => m_Cancel.Cancel();
-
-		public string url { get; }
 
 		public bool isDone
 		{
