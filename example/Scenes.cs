@@ -123,7 +123,7 @@ static class Scenes
 		AudioClips clips = LoadClips();
 
 		// Game logic first: Globals.Start must set the unlocked level before the map reads it.
-		var globals = Make<Globals>("Globals");
+		Make<Globals>("Globals");
 		Make<WDAchieve>("WDAchieve");
 		Make<RatingManager>("RatingManager");
 		Make<AdManager>("AdManager");
@@ -351,7 +351,7 @@ static class Scenes
 		string[] lines = File.ReadAllLines(Path.Combine(data_folder, "Tutorial.tsv"));
 		string[] fields = lines[0].Split('\t');
 		var entries = new List<BubbleData>();
-		Func<string, float[]> n = s => Array.ConvertAll(s.Split(','), x => float.Parse(x, CultureInfo.InvariantCulture));
+		Func<string, float[]> numbers = s => Array.ConvertAll(s.Split(','), x => float.Parse(x, CultureInfo.InvariantCulture));
 		foreach (string line in lines[1..])
 		{
 			string[] cell = line.Split('\t');
@@ -363,10 +363,10 @@ static class Scenes
 				string v = cell[i];
 				if (v == string.Empty)
 					continue;
-				float[] x = t == typeof(Rect) || t == typeof(Vector2) ? n(v) : null;
+				float[] x = t == typeof(Rect) || t == typeof(Vector2) ? numbers(v) : null;
 				f.SetValue(d, t == typeof(string) ? v : t == typeof(bool) ? v == "1" : t.IsEnum ? Enum.Parse(t, v) : t == typeof(int) ? int.Parse(v)
 					: t == typeof(Rect) ? new Rect(x[0], x[1], x[2], x[3]) : t == typeof(Vector2) ? new Vector2(x[0], x[1])
-					: Array.ConvertAll(v.Split(';'), p => new Vector3(n(p)[0], n(p)[1], n(p)[2])));
+					: Array.ConvertAll(v.Split(';'), p => new Vector3(numbers(p)[0], numbers(p)[1], numbers(p)[2])));
 			}
 			entries.Add(d);
 		}

@@ -716,7 +716,7 @@ namespace UnityEngine
 			var g = new GameObject(src.name) { m_Active = src.m_Active };
 			map[src] = g;
 			var st = src.m_Transform;
-			var t = st is RectTransform srt ? g.m_Transform.MakeRect() : g.m_Transform;
+			var t = st is RectTransform ? g.m_Transform.MakeRect() : g.m_Transform;
 			if (t is RectTransform rt)
 				rt.sizeDelta = ((RectTransform)st).sizeDelta;
 			map[st] = t;
