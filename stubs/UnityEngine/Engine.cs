@@ -68,7 +68,7 @@ namespace UnityEngine
 			quitRequested = false;
 		}
 
-		// SceneManager.LoadScene(name, or index in registration order) destroys the scene objects and runs build; Awake/OnEnable
+		// SceneManager.LoadScene(name) destroys the scene objects and runs build; Awake/OnEnable
 		// of what build creates wait until it returns.
 		public static void RegisterScene(string name, Action build) => s_Scenes.Add((name, build));
 
@@ -189,14 +189,6 @@ namespace UnityEngine
 				s_PendingScene = name;
 			else
 				DoLoad(name);
-		}
-
-		internal static void LoadScene(int index)
-		{
-			if (index < 0 || index >= s_Scenes.Count)
-				Debug.LogError("Scene with build index " + index + " couldn't be loaded");
-			else
-				LoadScene(s_Scenes[index].name);
 		}
 
 		static void DoLoad(string name)
@@ -724,7 +716,7 @@ namespace UnityEngine
 			var g = new GameObject(src.name) { m_Active = src.m_Active };
 			map[src] = g;
 			var st = src.m_Transform;
-			var t = st is RectTransform srt ? g.m_Transform.MakeRect() : g.m_Transform;
+			var t = st is RectTransform ? g.m_Transform.MakeRect() : g.m_Transform;
 			if (t is RectTransform rt)
 				rt.sizeDelta = ((RectTransform)st).sizeDelta;
 			map[st] = t;
