@@ -50,17 +50,17 @@ public class Letter : MonoBehaviour
 		if (value.Trim() == string.Empty)
 			return;
 
-		int num;
+		int parsedOrientation;
 		string[] components = value.Split('|');
 		byte.TryParse(components[0], out target_row);
 		byte.TryParse(components[1], out target_col);
 		// Count and draggable go through private copies, so ResetCount and ResetDraggableStatus
 		// can restore the loaded values later.
 		byte.TryParse(components[3], out _count);
-		int.TryParse(components[4], out num);
+		int.TryParse(components[4], out parsedOrientation);
 
-		orientation = (Orientation)num;
-		orientationvalue = num;
+		orientation = (Orientation)parsedOrientation;
+		orientationvalue = parsedOrientation;
 		letter = components[2][0];
 		_draggable = components[5] == "1";
 		blanked = components[6] == "1";

@@ -121,7 +121,7 @@ public class LevelDragRegion : MonoBehaviour
                 setVelocityDeltas = true;
                 velocityDelta = Vector3.zero;
 
-                int num = 0;
+                int sampleCount = 0;
                 // find velocity
                 if (timeDeltas.Count > 2)
                 {
@@ -137,14 +137,14 @@ public class LevelDragRegion : MonoBehaviour
                     if (Time.time - timeDeltas[i] < 0.05f)
                     {
                         velocityDelta += movementDeltas[i];
-                        num++;
+                        sampleCount++;
                     }
                 }
                 if (movementDeltas.Count > 1)
                 {
-                    // With no sample in the time window num is 0, which makes the average NaN; the
-                    // NaN check on the move target guards against this.
-                    velocityDelta /= (float)num;
+                    // With no sample in the time window sampleCount is 0, which makes the average NaN;
+                    // the NaN check on the move target guards against this.
+                    velocityDelta /= (float)sampleCount;
                 }
 
                 velocity = velocityDelta.x;
